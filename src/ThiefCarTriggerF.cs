@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Child trigger that tells the parent EnemiesController to avoid any object with a CarController.
+/// </summary>
+public class ThiefCarTriggerF : MonoBehaviour 
+{
+	private bool isInTrigger;
+
+	public EnemiesController me;
+	void OnTriggerEnter(Collider other)
+	{
+		CarController cc = (CarController)other.gameObject.GetComponent("CarController");
+		if (cc != null)
+			if (me!=null)
+				if (isInTrigger == false)
+				{
+					me.tryToAvoid = true;
+					isInTrigger = true;
+				}
+	}
+	void OnTriggerStay(Collider other)
+	{
+	
+	}
+	/// <summary>
+	/// Any collider leaving clears avoidance, even one that is not a car.
+	/// </summary>
+	void OnTriggerExit(Collider other)
+	{
+		if (me != null)
+			me.tryToAvoid = false;
+		isInTrigger = false;
+	}
+	
+	void Start () 
+	{	
+		// Requires a parent object; a missing EnemiesController leaves me null and the other
+		// methods do nothing.
+		me = (EnemiesController)gameObject.transform.parent.gameObject.GetComponent(typeof(EnemiesController));
+	}
+}
