@@ -81,7 +81,7 @@ public class PoliceCarController : CarController
         audioS.Play();
         // The city lookup is guarded by count, so a map index past the table keeps every speed at
         // its default of 1.
-        if (SetOfOptions.Instance.GetCurrentMap() < SiSProperties.Instance.cities.Count)
+        if ((int)SetOfOptions.Instance.GetCurrentMap() < SiSProperties.Instance.cities.Count)
         {
             SiSProperties.CityProperty cp = SiSProperties.Instance.cities[(int)SetOfOptions.Instance.GetCurrentMap()];
             currentVelocity = cp.policeProperties.velocityInScreen;

@@ -1,0 +1,6 @@
+// NGUI-style anchor stand-in: keeps its screen-relative offset.
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour {
+	public Vector2 relativeOffset;
+}

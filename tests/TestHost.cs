@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the host as the program does, with its own saved-progress file, and keeps what it prints.
+public sealed class TestHost : IDisposable
+{
+	public readonly Host Host;
+	public readonly List<string> Lines = new List<string>();
+	public readonly string Prefs;
+
+	public TestHost(string prefs = null)
+	{
+		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "chase-test-" + Guid.NewGuid() + ".prefs");
+		Engine.Output -= Keep;
+		Engine.Output += Keep;
+		Host = new Host(Prefs);
+		Host.Start();
+	}
+
+	void Keep(string line) { Lines.Add(line); }
+	public void Run(params string[] commands) { foreach (var c in commands) Host.Execute(c); }
+	public bool Printed(string part) { return Lines.Exists(l => l.Contains(part)); }
+	public void Dispose() { Engine.Output -= Keep; Host.Stop(); }
+}
