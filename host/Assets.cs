@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static partial class Assets
+public static class Assets
 {
 	static readonly Dictionary<string, Func<UnityEngine.Object>> table = new Dictionary<string, Func<UnityEngine.Object>>();
 	static readonly Dictionary<string, UnityEngine.Object> loaded = new Dictionary<string, UnityEngine.Object>();
@@ -13,10 +13,7 @@ public static partial class Assets
 	{
 		Prefab("MenuUI", () => new GameObject("MenuUI"));
 		Prefab("Main Camera", MenuCamera);
-		Register();
 	}
-
-	static partial void Register();
 
 	public static void Prefab(string path, Func<GameObject> build)
 	{

@@ -47,7 +47,8 @@ public partial class Host
 		catch (Exception e) { Engine.Emit("error", "cmd", a[0], "msg", e.Message); }
 	}
 
-	partial void MoreCommands(string cmd, string[] a, ref bool handled);
+	// Commands that a scene's own file adds (e.g. for the city), by name.
+	public static readonly System.Collections.Generic.Dictionary<string, Action<Host, string[]>> Commands = new System.Collections.Generic.Dictionary<string, Action<Host, string[]>>();
 
 	void Command(string cmd, string[] a)
 	{
@@ -91,9 +92,8 @@ public partial class Host
 				Engine.Frame(FrameTime);
 				return;
 		}
-		bool handled = false;
-		MoreCommands(cmd, a, ref handled);
-		if (!handled) Engine.Emit("error", "msg", "unknown command " + cmd);
+		if (Commands.TryGetValue(cmd, out var more)) more(this, a);
+		else Engine.Emit("error", "msg", "unknown command " + cmd);
 	}
 
 	// An object by name or path: active ones first, then inactive ones (a button may sit in a hidden panel).

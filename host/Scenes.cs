@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static partial class Scenes
+public static class Scenes
 {
 	static bool persistentMade;
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -11,9 +11,7 @@ public static partial class Scenes
 	static Scenes()
 	{
 		builders["menu"] = Menu;
-		RegisterMore();
 	}
-	static partial void RegisterMore();
 
 	public static void Reset() { persistentMade = false; }
 
@@ -54,7 +52,5 @@ public static partial class Scenes
 		var cam = Obj("LoadingCamera", null, typeof(Camera), typeof(AudioSource));
 		cam.tag = "MainCamera";
 		m.cam = cam.GetComponent<Camera>();
-		MenuExtras(load);
 	}
-	static partial void MenuExtras(GameObject loader);
 }
