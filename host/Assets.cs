@@ -11,8 +11,7 @@ public static class Assets
 
 	static Assets()
 	{
-		Prefab("MenuUI", () => new GameObject("MenuUI"));
-		Prefab("Main Camera", MenuCamera);
+		MenuScene.RegisterAssets();
 	}
 
 	public static void Prefab(string path, Func<GameObject> build)
@@ -40,14 +39,5 @@ public static class Assets
 		if (loaded.TryGetValue(path, out var o) && o) return o;
 		if (!table.TryGetValue(path, out var make)) return null;
 		return loaded[path] = make();
-	}
-
-	static GameObject MenuCamera()
-	{
-		var go = new GameObject("Main Camera");
-		go.tag = "MainCamera";
-		go.AddComponent<Camera>();
-		go.AddComponent<AudioSource>();
-		return go;
 	}
 }

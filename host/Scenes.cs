@@ -11,6 +11,8 @@ public static class Scenes
 	static Scenes()
 	{
 		builders["menu"] = Menu;
+		builders["loadingScene"] = MenuScene.Loading;
+		MenuScene.Register();
 	}
 
 	public static void Reset() { persistentMade = false; }
@@ -52,5 +54,6 @@ public static class Scenes
 		var cam = Obj("LoadingCamera", null, typeof(Camera), typeof(AudioSource));
 		cam.tag = "MainCamera";
 		m.cam = cam.GetComponent<Camera>();
+		Obj("Logo", null, typeof(LogoSound)).GetComponent<LogoSound>().slideInSound = new AudioClip("logo_slide_in");
 	}
 }

@@ -1,5 +1,7 @@
-// Stand-in for the engine's WWW: a real HTTP GET (HttpClient, which honours HTTP_PROXY) started on a task by the constructor.
+// Stand-in for the engine's WWW: a real HTTP GET (HttpClient) started on a task by the constructor. HTTP_PROXY /
+// HTTPS_PROXY are read at each request, so a run can point the name the code uses at a server on this machine.
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -7,7 +9,6 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		volatile bool done;
 		string _error, _text = "";
 
@@ -20,10 +21,14 @@ namespace UnityEngine
 		{
 			this.url = url;
 			Engine.Emit("www", "url", url);
+			string proxy = Environment.GetEnvironmentVariable(url.StartsWith("https:") ? "HTTPS_PROXY" : "HTTP_PROXY");
+			var handler = new HttpClientHandler();
+			if (!string.IsNullOrEmpty(proxy)) handler.Proxy = new WebProxy(proxy);
 			Task.Run(async () =>
 			{
 				try
 				{
+					using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) })
 					using (var r = await client.GetAsync(url))
 					{
 						_text = await r.Content.ReadAsStringAsync();
