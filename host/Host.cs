@@ -22,6 +22,8 @@ public partial class Host
 		Scenes.Reset();
 		PlayerPrefs.FilePath = prefsPath;
 		Input.Clear();
+		PlayGameServices.signedIn = false;
+		AdMobAndroid.bannerCreated = AdMobAndroid.bannerHidden = AdMobAndroid.bannerLoaded = AdMobAndroid.interstitialRequested = AdMobAndroid.interstitialLoaded = false;
 		Input.acceleration = new Vector3(0f, 0f, -1f);
 		Screen.width = 960; Screen.height = 640;
 		Time.fixedDeltaTime = 1f / 60f;
@@ -30,7 +32,7 @@ public partial class Host
 		Engine.LoadLevelNow("menu");
 	}
 
-	public void Stop() { PlayerPrefs.Flush(); Engine.Emit("quit"); }
+	public void Stop() { Engine.Shutdown(); PlayerPrefs.Flush(); Engine.Emit("quit"); }
 
 	public void Wait(float seconds)
 	{

@@ -322,6 +322,13 @@ namespace UnityEngine
 			else { obj.destroyed = true; obj.OnDestroyInternal(); }
 		}
 
+		// The application ends: OnApplicationQuit, then every object is destroyed (OnDisable, OnDestroy).
+		public static void Shutdown()
+		{
+			SendToAll("OnApplicationQuit", null);
+			foreach (var g in Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
+		}
+
 		public static void LoadLevel(string name) { pendingLevel = name; }
 		public static void Quit() { QuitRequested = true; }
 
