@@ -12,6 +12,7 @@ public static class Assets
 	static Assets()
 	{
 		MenuScene.RegisterAssets();
+		CityAssets.Register();
 	}
 
 	public static void Prefab(string path, Func<GameObject> build)

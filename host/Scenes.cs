@@ -11,6 +11,7 @@ public static class Scenes
 	static Scenes()
 	{
 		builders["menu"] = Menu;
+		CityScene.Register(builders);
 		builders["loadingScene"] = MenuScene.Loading;
 		MenuScene.Register();
 	}

@@ -1,7 +1,10 @@
 using UnityEngine;
 
 // Drives a car along the street net; civil traffic uses it as it is, suspects, police and donut
-// cars derive from it. Members only so far; driving comes with its own issue.
+// cars derive from it and hide the messages below with their own. A civil car parks (bIsActive
+// false) until it is first seen, drives from node to node on a random neighbour, keeps to the
+// pace of the car ahead on its stretch (StreetNode.checkCarsVelocity), waits at a red crossing
+// and, out of view, is moved to a stretch that is not seen and parks there.
 public class CarController : MonoBehaviour
 {
 	public Rigidbody phys;
@@ -14,11 +17,12 @@ public class CarController : MonoBehaviour
 	public Vector3 vect;
 	public float multi;
 	public float currentVelocity;
-	public int minVelocity;
-	public int maxVelocity;
+	// Civil car speeds; the subclasses set their own.
+	public int minVelocity = 6;
+	public int maxVelocity = 12;
 	public int acceleration;
-	public int minAcceleration;
-	public int maxAcceleration;
+	public int minAcceleration = 4;
+	public int maxAcceleration = 8;
 
 	public StreetSystem ss_;
 	public bool suspectInSight;
@@ -28,12 +32,114 @@ public class CarController : MonoBehaviour
 	public bool dontDestroy;
 	public float playSoundTime;
 
+	// Moves the forward speed towards currentVelocity by acceleration per second, up or down.
 	public void accelerate()
 	{
+		vect.z = Mathf.MoveTowards(vect.z, currentVelocity, acceleration * Time.deltaTime);
 	}
 
+	// Distance from the car to the road line through prevStreetNode and nextStreetNode.
 	public float distanceToCurve()
 	{
-		return 0f;
+		Vector3 a = prevStreetNode.transform.position;
+		Vector3 road = (nextStreetNode.transform.position - a).normalized;
+		return Vector3.Cross(road, transform.position - a).magnitude;
+	}
+
+	void Start()
+	{
+		gameObject.AddComponent("Rigidbody");
+		phys = (Rigidbody)GetComponent("Rigidbody");
+		phys.useGravity = false;
+		phys.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+		if (Application.loadedLevelName == "maiami_01")
+			phys.constraints |= RigidbodyConstraints.FreezePositionY;
+		ss_ = (StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem");
+		multi = SiSProperties.Instance.donutCarTurnMultiplier;
+		currentVelocity = Random.Range(minVelocity, maxVelocity);
+		acceleration = Random.Range(minAcceleration, maxAcceleration);
+	}
+
+	void Update()
+	{
+		if (!bIsActive || phys.isKinematic)
+			return;
+		if (bOnCrossRoad)
+		{
+			if (!crossTrigger.queue.Contains(this))
+				crossTrigger.queue.Add(this);
+			vect.z = 0f;
+			phys.velocity = Vector3.zero;
+			return;
+		}
+		StreetNode node = (StreetNode)prevStreetNode.GetComponent("StreetNode");
+		if (bReachedNode)
+		{
+			prevStreetNode = nextStreetNode;
+			node = (StreetNode)prevStreetNode.GetComponent("StreetNode");
+			int k = Random.Range(0, node.neighbours.Count);
+			nextStreetNode = (GameObject)node.neighbours[k];
+			Drive(k < node.Paths.Count ? node.Paths[k] : null);
+			bReachedNode = false;
+		}
+		// Each node compares the paces on its stretches at most twice a second.
+		if (Time.realtimeSinceStartup - node.checkTime > 0.5f)
+		{
+			node.checkTime = Time.realtimeSinceStartup;
+			node.checkCarsVelocity();
+		}
+		if (Vector3.Distance(nextStreetNode.transform.position, transform.position) < 2.5f)
+			bReachedNode = true;
+		Quaternion rot = Quaternion.LookRotation(nextStreetNode.transform.position - transform.position, Vector3.up);
+		phys.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * vect.z * multi);
+		accelerate();
+		phys.velocity = phys.rotation * vect;
+	}
+
+	// Leaves the stretch it was on and joins p (null: a link with no stretch).
+	void Drive(CarPath p)
+	{
+		if (carPath != null)
+			carPath.cars.Remove(this);
+		carPath = p;
+		if (p != null)
+			p.cars.Add(this);
+	}
+
+	void OnBecameVisible()
+	{
+		bIsActive = true;
+	}
+
+	void OnBecameInvisible()
+	{
+		if (dontDestroy || ss_ == null)
+			return;
+		if (crossTrigger != null)
+		{
+			crossTrigger.queue.Remove(this);
+			if (crossTrigger.c == this)
+				crossTrigger.c = null;
+		}
+		crossTrigger = null;
+		bOnCrossRoad = false;
+		bIsActive = false;
+		vect = Vector3.zero;
+		phys.velocity = Vector3.zero;
+		CarPath p = ss_.getInvisiblePos();
+		Drive(p);
+		prevStreetNode = p.prevNode.gameObject;
+		nextStreetNode = p.nextNode.gameObject;
+		transform.position = p.prevNode.transform.position;
+		transform.rotation = Quaternion.LookRotation(nextStreetNode.transform.position - transform.position, Vector3.up);
+		currentVelocity = Random.Range(minVelocity, maxVelocity);
+		bReachedNode = false;
+	}
+
+	// A car that is hit sounds its horn.
+	void OnCollisionEnter(Collision collision)
+	{
+		if (bIsActive && !audio.isPlaying && collision.gameObject.GetComponent("CarController") != null)
+			audio.Play();
 	}
 }

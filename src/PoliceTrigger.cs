@@ -1,11 +1,19 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The searchlight's trigger on "PoliceTrigger" in each city: round clock, score, waves and
-// missions. Members only so far; the round and mission behaviour comes with its own issue.
+// The searchlight's trigger on "PoliceTrigger" in each city: it stays where the light meets the
+// ground, runs the round clock and ends the round with its XP. Spotting, waves and missions come
+// with their own issues.
 public class PoliceTrigger : MonoBehaviour
 {
 	private static PoliceTrigger _instance = null;
+
+	// XP per arrest, per completed wave, and one XP for every SecondsPerXP seconds played.
+	private const int SuspectXP = 50;
+	private const int WaveXP = 100;
+	private const int SecondsPerXP = 2;
+	private bool roundStarted;
+	private bool roundOver;
 
 	public static PoliceTrigger Instance
 	{
@@ -68,6 +76,70 @@ public class PoliceTrigger : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		// Nothing runs before the round starts; Update clears this once the helicopter is chosen.
+		bPause = true;
+	}
+
+	void Start()
+	{
+		hc = GameObject.Find("Helicopter").GetComponent<HeliController>();
+	}
+
+	void Update()
+	{
+		FollowLight();
+		if (!canStart || SetOfOptions.Instance.bonusMode)
+			return;
+		if (!roundStarted)
+		{
+			// HeliSelect shows the HUD (its clock among it) when the helicopter has been chosen.
+			if (hud == null || !hud.timeObject.activeSelf)
+				return;
+			roundStarted = true;
+			bPause = false;
+			hud.SetPoints(points);
+			hud.SetWave(wavesCompleted + 1);
+			hud.SetSuspects(thievesOnMap);
+		}
+		if (bPause || roundOver)
+			return;
+		worldTime -= Time.deltaTime;
+		timeSummary += Time.deltaTime;
+		catchedTime += Time.deltaTime;
+		if (worldTime <= 0f)
+		{
+			worldTime = 0f;
+			TimeOut();
+		}
+		hud.SetTime(worldTime);
+	}
+
+	// The collider sits where the light's beam meets the ground (y = 0), or below the light when
+	// the beam points too far sideways.
+	private void FollowLight()
+	{
+		if (hc == null || hc.light_ == null)
+			return;
+		Transform light = hc.light_.transform;
+		Vector3 dir = light.forward;
+		if (dir.y < -0.1f)
+			transform.position = light.position - dir * (light.position.y / dir.y);
+		else
+			transform.position = new Vector3(light.position.x, 0f, light.position.z);
+	}
+
+	// The round ends once: XP is added before the screen shows XpPoints and the level.
+	private void TimeOut()
+	{
+		roundOver = true;
+		bPause = true;
+		DataFile.Instance.XpPoints += ComputeXP() - additionalXP;
+		GameServices.SubmitScore(points);
+		Achievements.Instance.updateAmountOfTimePlayedProgression(timeSummary);
+		Achievements.Instance.updateAmountOfPointsProgression(points, points);
+		Achievements.Instance.SaveProfile();
+		DataFile.Instance.Save();
+		GameObject.Find("HUD").GetComponent<HUDController>().ShowTimeOut(points);
 	}
 
 	public void _OnTriggerExit(Collider other)
@@ -118,23 +190,31 @@ public class PoliceTrigger : MonoBehaviour
 	{
 	}
 
+	// XP is tripled with XpGain, as for missions and gem races.
+	private int XpFactor()
+	{
+		return DataFile.Instance.XpGain ? 3 : 1;
+	}
+
 	public int ComputeSuspectsXP()
 	{
-		return 0;
+		return thievesCatchedNum * SuspectXP * XpFactor();
 	}
 
 	public int ComputeWavesXP()
 	{
-		return 0;
+		return wavesCompleted * WaveXP * XpFactor();
 	}
 
 	public int ComputeTimeXP()
 	{
-		return 0;
+		return (int)timeSummary / SecondsPerXP * XpFactor();
 	}
 
+	// All XP of the round as the time-out screen shows it; additionalXP (missions) was already
+	// added to XpPoints when each mission was won.
 	public int ComputeXP()
 	{
-		return 0;
+		return ComputeSuspectsXP() + ComputeWavesXP() + ComputeTimeXP() + additionalXP;
 	}
 }
