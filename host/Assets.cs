@@ -13,6 +13,7 @@ public static class Assets
 	{
 		MenuScene.RegisterAssets();
 		CityAssets.Register();
+		GemsAssets.Register();
 	}
 
 	public static void Prefab(string path, Func<GameObject> build)

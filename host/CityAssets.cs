@@ -27,7 +27,7 @@ public static class CityAssets
 	}
 
 	// A button: a tap sends fn to target, as an NGUI UIButtonMessage does.
-	static GameObject Button(string name, Transform parent, GameObject target, string fn)
+	public static GameObject Button(string name, Transform parent, GameObject target, string fn)
 	{
 		var go = Scenes.Obj(name, parent, typeof(BoxCollider), typeof(UISprite), typeof(UIButtonMessage));
 		var m = go.GetComponent<UIButtonMessage>();
@@ -38,7 +38,7 @@ public static class CityAssets
 
 	// Gives each unset public field of c whose type is one of types a new child named after the field
 	// (tweens start stopped, as the scripts play them).
-	static void Fill(Component c, params Type[] types)
+	public static void Fill(Component c, params Type[] types)
 	{
 		foreach (var f in c.GetType().GetFields())
 		{
@@ -84,6 +84,8 @@ public static class CityAssets
 		var rfg = new List<GameObject>();
 		hc.Rfg = Panel("Rfg", t, rfg, typeof(RfgCompleteController));
 		hc.Rfg.GetComponent<RfgCompleteController>().stars = rfg;
+		Button("Restart", hc.Rfg.transform, root, "RestartGame");
+		Button("MainMenu", hc.Rfg.transform, root, "BackToMainMenu");
 		return root;
 	}
 
@@ -131,6 +133,9 @@ public static class CityAssets
 		var go = Scenes.Obj("pause", parent, typeof(PauseController));
 		var p = go.GetComponent<PauseController>();
 		p.topElements.Add(Button("Resume", go.transform, root, "PauseMenuFadeOut"));
+		var unload = p.topElements[0].AddComponent<UIButtonMessage>();
+		unload.target = root;
+		unload.functionName = "UnloadMenuInGame";
 		p.topElements.Add(Button("Restart", go.transform, root, "RestartGame"));
 		p.topElements.Add(Button("MainMenu", go.transform, root, "BackToMainMenu"));
 		p.topElements.Add(Button("Options", go.transform, go, "Options"));

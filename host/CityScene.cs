@@ -76,6 +76,7 @@ public static class CityScene
 		pt.rigidbody.isKinematic = true;
 		pt.GetComponent<PoliceTrigger>().player = pt.audio;
 		GameData.Apply(pt.GetComponent<PoliceTrigger>());
+		PatrolScene.Build(pt.GetComponent<PoliceTrigger>());
 	}
 
 	// The body that tilts with the stick: the searchlight below it, the parent of the chosen model, the radar.

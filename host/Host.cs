@@ -76,9 +76,10 @@ public partial class Host
 				return;
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); Engine.Frame(FrameTime); return;
 			case "turn":
-				for (float t = 0; t < F(a[0]) - 1e-4f; t += FrameTime)
+				// Negative seconds turn the other way (anticlockwise, the value falls).
+				for (float t = 0; t < Math.Abs(F(a[0])) - 1e-4f; t += FrameTime)
 				{
-					if (UIKnob.current != null) UIKnob.current.Turn(KnobTurnRate * FrameTime);
+					if (UIKnob.current != null) UIKnob.current.Turn(Math.Sign(F(a[0])) * KnobTurnRate * FrameTime);
 					Engine.Frame(FrameTime);
 				}
 				return;

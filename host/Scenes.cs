@@ -42,6 +42,8 @@ public static class Scenes
 		{
 			var c = Obj(t.Name, null, t).GetComponent(t);
 			GameData.Apply(c);
+			// The gem race's timer lives on with RfgProperties: it remembers the first run and the stars across loads.
+			if (c is RfgProperties) c.gameObject.AddComponent<HUDbonusTimer>();
 		}
 	}
 

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 // Drives a car along the street net; civil traffic uses it as it is, suspects, police and donut
-// cars derive from it and hide the messages below with their own. A civil car parks (bIsActive
-// false) until it is first seen, drives from node to node on a random neighbour, keeps to the
-// pace of the car ahead on its stretch (StreetNode.checkCarsVelocity), waits at a red crossing
-// and, out of view, is moved to a stretch that is not seen and parks there.
+// cars derive from it and hide the messages below with their own. A civil car (spawned with
+// bIsActive false) starts once the helicopter comes near, drives from node to node on a random
+// neighbour, keeps to the pace of the car ahead on its stretch (StreetNode.checkCarsVelocity) and
+// waits at a red crossing in the crossing's queue.
 public class CarController : MonoBehaviour
 {
 	public Rigidbody phys;
@@ -54,16 +54,24 @@ public class CarController : MonoBehaviour
 		phys.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
 		if (Application.loadedLevelName == "maiami_01")
 			phys.constraints |= RigidbodyConstraints.FreezePositionY;
-		ss_ = (StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem");
 		multi = SiSProperties.Instance.donutCarTurnMultiplier;
 		currentVelocity = Random.Range(minVelocity, maxVelocity);
 		acceleration = Random.Range(minAcceleration, maxAcceleration);
+		collider.enabled = bIsActive;
 	}
 
 	void Update()
 	{
-		if (!bIsActive || phys.isKinematic)
+		if (phys.isKinematic)
 			return;
+		// Traffic stays parked at its node, out of play (colliding with nothing), until the
+		// helicopter first comes within StreetNode.properDist of it.
+		StreetNode node = (StreetNode)nextStreetNode.GetComponent("StreetNode");
+		if (!bIsActive)
+		{
+			collider.enabled = bIsActive = GameObject.Find("Helicopter") != null && !node.properDist();
+			return;
+		}
 		if (bOnCrossRoad)
 		{
 			if (!crossTrigger.queue.Contains(this))
@@ -72,17 +80,20 @@ public class CarController : MonoBehaviour
 			phys.velocity = Vector3.zero;
 			return;
 		}
-		StreetNode node = (StreetNode)prevStreetNode.GetComponent("StreetNode");
 		if (bReachedNode)
 		{
+			bReachedNode = false;
 			prevStreetNode = nextStreetNode;
-			node = (StreetNode)prevStreetNode.GetComponent("StreetNode");
 			int k = Random.Range(0, node.neighbours.Count);
 			nextStreetNode = (GameObject)node.neighbours[k];
-			Drive(k < node.Paths.Count ? node.Paths[k] : null);
-			bReachedNode = false;
+			if (carPath != null)
+				carPath.cars.Remove(this);
+			carPath = k < node.Paths.Count ? node.Paths[k] : null;
+			if (carPath != null)
+				carPath.cars.Add(this);
 		}
-		// Each node compares the paces on its stretches at most twice a second.
+		// The cars on the stretches leaving a node are compared at most twice a second.
+		node = (StreetNode)prevStreetNode.GetComponent("StreetNode");
 		if (Time.realtimeSinceStartup - node.checkTime > 0.5f)
 		{
 			node.checkTime = Time.realtimeSinceStartup;
@@ -94,46 +105,6 @@ public class CarController : MonoBehaviour
 		phys.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * vect.z * multi);
 		accelerate();
 		phys.velocity = phys.rotation * vect;
-	}
-
-	// Leaves the stretch it was on and joins p (null: a link with no stretch).
-	void Drive(CarPath p)
-	{
-		if (carPath != null)
-			carPath.cars.Remove(this);
-		carPath = p;
-		if (p != null)
-			p.cars.Add(this);
-	}
-
-	void OnBecameVisible()
-	{
-		bIsActive = true;
-	}
-
-	void OnBecameInvisible()
-	{
-		if (dontDestroy || ss_ == null)
-			return;
-		if (crossTrigger != null)
-		{
-			crossTrigger.queue.Remove(this);
-			if (crossTrigger.c == this)
-				crossTrigger.c = null;
-		}
-		crossTrigger = null;
-		bOnCrossRoad = false;
-		bIsActive = false;
-		vect = Vector3.zero;
-		phys.velocity = Vector3.zero;
-		CarPath p = ss_.getInvisiblePos();
-		Drive(p);
-		prevStreetNode = p.prevNode.gameObject;
-		nextStreetNode = p.nextNode.gameObject;
-		transform.position = p.prevNode.transform.position;
-		transform.rotation = Quaternion.LookRotation(nextStreetNode.transform.position - transform.position, Vector3.up);
-		currentVelocity = Random.Range(minVelocity, maxVelocity);
-		bReachedNode = false;
 	}
 
 	// A car that is hit sounds its horn.

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The searchlight's trigger on "PoliceTrigger" in each city: it stays where the light meets the
-// ground, runs the round clock and ends the round with its XP. Spotting, waves and missions come
-// with their own issues.
+// ground, spots suspects and sends the police after them, starts the first wave (PoliceCarController
+// counts catches and starts the later ones), runs the round clock and ends the round with its XP.
+// Missions come with their own issue.
 public class PoliceTrigger : MonoBehaviour
 {
 	private static PoliceTrigger _instance = null;
@@ -35,6 +36,9 @@ public class PoliceTrigger : MonoBehaviour
 	public GameObject colliderOwner1;
 	public bool bIsInTrigger1;
 	public List<GameObject> SeenSuspects = new List<GameObject>();
+	// Radio lines played when the light finds a suspect.
+	public List<AudioClip> spottedRadioClips = new List<AudioClip>();
+	private StreetSystem streetSystem;
 
 	public bool bPause;
 	public bool canStart;
@@ -83,13 +87,24 @@ public class PoliceTrigger : MonoBehaviour
 	void Start()
 	{
 		hc = GameObject.Find("Helicopter").GetComponent<HeliController>();
+		streetSystem = GameObject.Find("GeneralStreetNet").GetComponent<StreetSystem>();
+		// The gem race's timer sits on a persistent object (beside RfgProperties), so it is found here.
+		bonusTimer = (HUDbonusTimer)FindObjectOfType(typeof(HUDbonusTimer));
 	}
 
 	void Update()
 	{
 		FollowLight();
-		if (!canStart || SetOfOptions.Instance.bonusMode)
+		if (!canStart)
 			return;
+		// In a gem race the clock counts up from 0 while nothing pauses it; the last gem pauses it.
+		if (SetOfOptions.Instance.bonusMode)
+		{
+			if (!bPause)
+				worldTime += Time.deltaTime;
+			hud.SetTime(worldTime);
+			return;
+		}
 		if (!roundStarted)
 		{
 			// HeliSelect shows the HUD (its clock among it) when the helicopter has been chosen.
@@ -97,6 +112,11 @@ public class PoliceTrigger : MonoBehaviour
 				return;
 			roundStarted = true;
 			bPause = false;
+			// The first wave; PoliceCarController spawns the later ones.
+			for (int i = 0; i < num; i++)
+				streetSystem.spawnThieves(1, level, "thievesCars");
+			thievesOnMap = num;
+			bonusNode.GetComponent<BonusNode>().TurnBonusOn();
 			hud.SetPoints(points);
 			hud.SetWave(wavesCompleted + 1);
 			hud.SetSuspects(thievesOnMap);
@@ -142,7 +162,76 @@ public class PoliceTrigger : MonoBehaviour
 		GameObject.Find("HUD").GetComponent<HUDController>().ShowTimeOut(points);
 	}
 
+	// Spotting: a suspect that meets the light is locked on, sped up and chased by one police car,
+	// sent from the nearest start point; an escorted mission car moves while it is lit.
+	void OnTriggerEnter(Collider other)
+	{
+		PoliceCarController_Mission escort = other.GetComponent<PoliceCarController_Mission>();
+		if (escort != null)
+			escort.bIsInSight = true;
+		EnemiesController ec = other.GetComponent<EnemiesController>();
+		if (ec == null || ec.cought)
+			return;
+		hc.setThief(other.gameObject);
+		colliderOwner1 = other.gameObject;
+		bIsInTrigger1 = true;
+		bonusNode.SendMessage("IncreasePointsSpeed");
+		ec.suspectInSight = true;
+		ec.setVZ();
+		if (!SeenSuspects.Contains(other.gameObject))
+		{
+			SeenSuspects.Add(other.gameObject);
+			policeCar1 = streetSystem.spawnPolice(PoliceGoal(ec), other.gameObject, ec is VanWithBombController);
+		}
+		else
+			foreach (PoliceCarController car in FindObjectsOfType(typeof(PoliceCarController)))
+				if (car.thiefObject == other.gameObject)
+				{
+					car.bSuspectInSight = true;
+					policeCar1 = car.gameObject;
+				}
+		// A spotting line does not cut off a line still playing.
+		if (!player.isPlaying && spottedRadioClips.Count > 0)
+		{
+			player.clip = spottedRadioClips[Random.Range(0, spottedRadioClips.Count)];
+			player.Play();
+			sndTimer = Time.realtimeSinceStartup;
+		}
+	}
+
+	// The police car drives to the suspect's node; when the suspect stands on the start point
+	// chosen for it, to that point's first neighbour (spawnPolice needs a path of two nodes).
+	private StreetNode PoliceGoal(EnemiesController ec)
+	{
+		StreetNode goal = (StreetNode)ec.prevStreetNode.GetComponent("StreetNode");
+		return streetSystem.getPoliceStartPoint(goal) == goal.gameObject ? goal.Connections[0] : goal;
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		_OnTriggerExit(other);
+	}
+
+	// The lit suspect left the light (or was caught): points tick slower again and its police car
+	// no longer sees it.
 	public void _OnTriggerExit(Collider other)
+	{
+		if (other == null)
+			return;
+		PoliceCarController_Mission escort = other.GetComponent<PoliceCarController_Mission>();
+		if (escort != null)
+			escort.bIsInSight = false;
+		if (colliderOwner1 == null || other.gameObject != colliderOwner1)
+			return;
+		bIsInTrigger1 = false;
+		colliderOwner1 = null;
+		bonusNode.SendMessage("SlowDownPoints");
+		if (policeCar1 != null)
+			policeCar1.GetComponent<PoliceCarController>().bSuspectInSight = false;
+	}
+
+	// Sent 1.5 s into each wave banner; the missions fill it.
+	void MissionAvailable()
 	{
 	}
 

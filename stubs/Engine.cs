@@ -37,7 +37,7 @@ namespace UnityEngine
 		{
 			foreach (var g in Objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			Objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); loadCreated.Clear();
-			pendingLevel = null; loadedLevelName = ""; QuitRequested = false; loadDepth = 0; fixedAccumulator = 0; levelLoadTime = 0;
+			pendingLevel = null; loadedLevelName = ""; QuitRequested = false; startsPending = true; started.Clear(); loadDepth = 0; fixedAccumulator = 0; levelLoadTime = 0;
 			Time.Reset();
 			SceneCleared();
 		}
@@ -93,6 +93,7 @@ namespace UnityEngine
 
 		internal static bool Call(Component target, string method, object arg = null, bool hasArg = false)
 		{
+			if (method == "OnEnable") startsPending = true;
 			var m = FindMethod(target.GetType(), method, hasArg || arg != null);
 			if (m == null) return false;
 			try
@@ -132,6 +133,7 @@ namespace UnityEngine
 		{
 			if (c.awoken || c.destroyed) return;
 			c.awoken = true;
+			startsPending = true;
 			if (Loading) { loadCreated.Add(c); return; }
 			if (c is MonoBehaviour) Call(c, "Awake");
 		}
@@ -412,8 +414,11 @@ namespace UnityEngine
 		}
 
 		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
+		static bool startsPending;
 		static void RunStarts()
 		{
+			if (!startsPending) return;
+			startsPending = false;
 			for (int pass = 0; pass < 8; pass++)
 			{
 				var todo = Live().Where(b => !started.Contains(b)).ToList();
@@ -440,6 +445,7 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time._fixedTime += Time.fixedDeltaTime;
+				RunStarts();
 				Time.inFixed = true;
 				try { Broadcast("FixedUpdate"); PhysicsStep(Time.fixedDeltaTime); }
 				finally { Time.inFixed = false; }

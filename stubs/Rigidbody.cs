@@ -29,10 +29,11 @@ namespace UnityEngine
 
 		bool Frozen(RigidbodyConstraints c) { return (constraints & c) != 0; }
 
-		// One fixed step: moves by the velocity and turns by the angular velocity (radians/s), frozen axes kept.
+		// One fixed step: drag slows the velocity, the body moves by it and turns by the angular velocity (radians/s), frozen axes kept.
 		internal void Step(float dt)
 		{
 			if (isKinematic) return;
+			if (drag > 0) velocity *= 1f / (1f + drag * dt);
 			Vector3 d = velocity * dt;
 			if (Frozen(RigidbodyConstraints.FreezePositionX)) d.x = 0;
 			if (Frozen(RigidbodyConstraints.FreezePositionY)) d.y = 0;

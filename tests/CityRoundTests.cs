@@ -239,12 +239,12 @@ public class CityRoundTests
 		Assert.Matches(@"^Points: \[9fc3ff\]\d{3}\.\d{3}\.\d{3}$", Text("points"));
 		Assert.EndsWith(Pt.points.ToString("000,000,000").Replace(',', '.'), Text("points"));
 		Assert.Equal("Wave: [9fc3ff]1", Text("waves"));
-		Assert.Equal("Suspect: [9fc3ff]0", Text("suspects"));
+		Assert.Equal("Suspect: [9fc3ff]" + Pt.num, Text("suspects"));
 		Assert.Contains(GUI.Drawn, d => d.StartsWith("Label") && d.Contains("\"FPS: "));
 		Assert.Contains(GUI.Drawn, d => d.Contains(" rot="));
 		var blips = GUI.Drawn.Select(d => Regex.Match(d, @"^Texture \[([-\d.]+),([-\d.]+),6,6\]")).Where(m => m.Success)
 			.Select(m => new Vector2(float.Parse(m.Groups[1].Value) + 3f, float.Parse(m.Groups[2].Value) + 3f)).ToList();
-		var cars = GameObject.FindGameObjectsWithTag("civilCars");
+		var cars = GameObject.FindGameObjectsWithTag("civilCars").Concat(GameObject.FindGameObjectsWithTag("thievesCars")).ToArray();
 		Assert.Equal(cars.Length + 1, blips.Count);
 		var centre = Go("HeliControl").transform.position;
 		int far = cars.Count(c => Vector3.Distance(c.transform.position, centre) > 95f / 0.6f);
