@@ -93,6 +93,8 @@ public class LuckMachine : MonoBehaviour {
 					_bonus.activatePowerUp(goal);
 					// HUD bonus types are offset by one from the goal index.
 					PoliceTrigger.Instance.hud.StartBonus((HUDElements.BonusType)(goal+1),true,powerUpTimer);
+					if (powerUpTimer > 0)
+						((PowerUpTimer)GameObject.Find("PowerUpTimer").GetComponent("PowerUpTimer")).startPowerUpTimer(powerUpTimer);
 				}
 			}		
 		} else {

@@ -155,9 +155,11 @@ public class PatrolTests
 		t.Run("wait 2.5");
 		Assert.Equal(before + delta, value(), 3);
 		Assert.Equal("[9fc3ff]" + C<HUDElements>("HUDElements").bonusExplanations[goal], C<UILabel>("bonusMessage").text);
+		Assert.Equal(lasts > 0f, C<GUITexture>("PowerUpTimer").enabled);
 		if (lasts > 0f)
 		{
 			t.Run("wait " + lasts);
+			Assert.False(C<GUITexture>("PowerUpTimer").enabled);
 			Assert.Equal(before, value(), 3);
 		}
 		Clean(t);
