@@ -24,7 +24,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (playing && !loop && Time.realtimeSinceStartup >= endsAt) playing = false;
+				if (playing && ((!loop && Time.realtimeSinceStartup >= endsAt) || !isActiveAndEnabled)) playing = false;
 				return playing;
 			}
 		}

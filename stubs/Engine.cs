@@ -39,6 +39,7 @@ namespace UnityEngine
 			Objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); loadCreated.Clear();
 			pendingLevel = null; loadedLevelName = ""; QuitRequested = false; startsPending = true; started.Clear(); loadDepth = 0; fixedAccumulator = 0; levelLoadTime = 0;
 			Time.Reset();
+			Random.seed = 0;
 			SceneCleared();
 		}
 
