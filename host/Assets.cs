@@ -13,7 +13,11 @@ public static class Assets
 	{
 		MenuScene.RegisterAssets();
 		CityAssets.Register();
+		MissionAssets.RegisterAssets();
 		GemsAssets.Register();
+		ObjectiveMissionAssets.Register();
+		BoatMissionAssets.RegisterAssets();
+		StreetMissionAssets.Register();
 	}
 
 	public static void Prefab(string path, Func<GameObject> build)

@@ -77,6 +77,7 @@ public static class CityScene
 		pt.GetComponent<PoliceTrigger>().player = pt.audio;
 		GameData.Apply(pt.GetComponent<PoliceTrigger>());
 		PatrolScene.Build(pt.GetComponent<PoliceTrigger>());
+		MissionAssets.Scene(pt.GetComponent<PoliceTrigger>(), GameObject.Find("GeneralStreetNet").GetComponent<StreetSystem>());
 	}
 
 	// The body that tilts with the stick: the searchlight below it, the parent of the chosen model, the radar.

@@ -14,6 +14,8 @@ public static class Scenes
 		CityScene.Register(builders);
 		builders["loadingScene"] = MenuScene.Loading;
 		MenuScene.Register();
+		MissionAssets.Register();
+		BoatMissionAssets.Register();
 	}
 
 	public static void Reset() { persistentMade = false; }

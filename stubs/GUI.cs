@@ -10,6 +10,8 @@ namespace UnityEngine
 		// What OnGUI drew this frame, one line per call (cleared when a frame begins).
 		public static readonly List<string> Drawn = new List<string>();
 		public static Matrix4x4 matrix = Matrix4x4.identity;
+		// Where the host's finger drags the next slider drawn (null: no finger on a slider).
+		public static float? Drag;
 
 		static void Record(string what, Rect r, string detail)
 		{
@@ -24,6 +26,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, image != null ? image.name : "null"); }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
+			if (Drag.HasValue) { value = Drag.Value; Drag = null; }
 			value = Mathf.Clamp(value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
 			Record("Slider", position, value.ToString(CultureInfo.InvariantCulture));
 			return value;
