@@ -62,6 +62,8 @@ public static class CityAssets
 	{
 		var root = Scenes.Obj("HUD", null, typeof(HUDController), typeof(MenuInGame));
 		var t = root.transform;
+		// The UI stands apart from the world, as on its own layer: its button colliders never meet the cars.
+		t.position = new Vector3(0f, -10000f, 0f);
 		var hc = root.GetComponent<HUDController>();
 		hc.heliSelector = HeliSelector(t);
 		hc.HUD = Elements(t, root);
