@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,9 +8,6 @@ using Xunit;
 // boat's end of route, the tow boat's two seconds on the goal.
 public class BoatMissionTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
-	static T C<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
 	static CoastGuardBoat[] Guards() { return Object.FindObjectsOfType(typeof(CoastGuardBoat)).Cast<CoastGuardBoat>().ToArray(); }
 	static bool Won() { return Go("success").activeSelf && !Go("fail").activeSelf; }
 	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception") || l.Contains("has no receiver")); }

@@ -1,3 +1,4 @@
+using static TestHost;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -7,9 +8,6 @@ using Xunit;
 // A city round through the host's city scene: loading, helicopter choice, flight, camera, clock, HUD, pause.
 public class CityRoundTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
-	static T C<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
 	static string Text(string label) { return C<UILabel>(label).text; }
 
 	// A host in a loaded city; before runs ahead of the first frame (saved settings), then OK is tapped.

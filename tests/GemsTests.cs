@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,9 +6,6 @@ using Xunit;
 // The gem race as a player runs it from the menu's gems screen through the host's city (issue 10).
 public class GemsTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
-	static T C<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
 	static string Text(string label) { return Go(label).GetComponent<UILabel>().text; }
 	static int Collected(TestHost t) { return t.Lines.Count(l => l.Contains("clip=02_collect_coins_sound_01")); }
 

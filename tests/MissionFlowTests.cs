@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,8 +7,6 @@ using Xunit;
 // missions to their result, continue and retry; then the rules of missionComplete, stars, XP and saved progress.
 public class MissionFlowTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
 	static string Text(string label) { return Go(label).GetComponent<UILabel>().text; }
 	static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 

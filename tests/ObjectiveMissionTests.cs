@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,8 +7,6 @@ using Xunit;
 // rules: the knob's bar and its two directions, leaving a drop early, the race's finish order, the container's cable.
 public class ObjectiveMissionTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
 	static bool Shown(string name) { return Go(name).activeInHierarchy; }
 	static PlayerController Heli { get { return Go("HeliControl").GetComponent<PlayerController>(); } }
 	static float Bar { get { return Pt.knob.guiTexture.pixelInset.width; } }

@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,8 +7,6 @@ using Xunit;
 // crash-point gems, traffic at a crossing, achievements.
 public class PatrolTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static T C<T>(string name) where T : Component { return Host.FindAny(name).GetComponent<T>(); }
 	static EnemiesController[] Thieves() { return GameObject.FindGameObjectsWithTag("thievesCars").Select(g => g.GetComponent<EnemiesController>()).ToArray(); }
 	static PoliceCarController[] Police() { return GameObject.FindGameObjectsWithTag("policeCars").Select(g => g.GetComponent<PoliceCarController>()).ToArray(); }
 

@@ -1,3 +1,4 @@
+using static TestHost;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,8 +7,6 @@ using Xunit;
 // vans, the rockets and Tony's mode.
 public class StreetMissionTests
 {
-	static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
-	static GameObject Go(string name) { return Host.FindAny(name); }
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 	static PoliceCarController[] Police() { return Object.FindObjectsOfType(typeof(PoliceCarController)).Cast<PoliceCarController>().ToArray(); }
 	static GameObject[] Clones(string name) { return Engine.Objects.Where(g => g.name == name + "(Clone)").ToArray(); }

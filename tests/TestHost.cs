@@ -22,6 +22,10 @@ public sealed class TestHost : IDisposable
 		Host.Start();
 	}
 
+	public static PoliceTrigger Pt { get { return PoliceTrigger.Instance; } }
+	public static GameObject Go(string name) { return Host.FindAny(name); }
+	public static T C<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
+
 	void Keep(string line) { Lines.Add(line); }
 	public void Run(params string[] commands) { foreach (var c in commands) Host.Execute(c); }
 	public bool Printed(string part) { return Lines.Exists(l => l.Contains(part)); }
