@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Pizza boy suspect on the "PizzaBoy" street net. Behaviour comes with its own issue.
+// Pizza boy suspect: spawned on the "PizzaBoy" street net, it drives that net as any suspect drives the streets.
 public class PizzaBoyController : EnemiesController
 {
 }
