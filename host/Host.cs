@@ -36,7 +36,11 @@ public partial class Host
 
 	public void Wait(float seconds)
 	{
-		for (float t = 0; t < seconds - 1e-4f && !Quit; t += FrameTime) Engine.Frame(FrameTime);
+		for (float t = 0; t < seconds - 1e-4f && !Quit; t += FrameTime)
+		{
+			if (WWW.Pending > 0) System.Threading.Thread.Sleep((int)(FrameTime * 1000));
+			Engine.Frame(FrameTime);
+		}
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -66,8 +70,7 @@ public partial class Host
 			case "tap":
 				var go = FindAny(rest);
 				if (go == null) { Engine.Emit("error", "msg", "no object " + rest); return; }
-				Engine.SendToBehaviours(go, "OnClick", null);
-				Engine.Frame(FrameTime);
+				Engine.Frame(FrameTime, () => Engine.SendToBehaviours(go, "OnClick", null));
 				return;
 			case "tilt": Input.acceleration = new Vector3(F(a[0]), F(a[1]), F(a[2])); Engine.Frame(FrameTime); return;
 			case "touch":

@@ -433,7 +433,9 @@ namespace UnityEngine
 		}
 
 		// One frame of the player loop, dt seconds of unscaled time.
-		public static void Frame(float dt)
+		public static void Frame(float dt) { Frame(dt, null); }
+		// input: what the device's touch handling does this frame (a tap on a button), run in the Update phase.
+		public static void Frame(float dt, Action input)
 		{
 			Time.frameCount++;
 			Time._dt = dt;
@@ -453,6 +455,7 @@ namespace UnityEngine
 			}
 			RunStarts();
 			Broadcast("Update");
+			input?.Invoke();
 			foreach (var co in coroutines.ToList())
 			{
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) co.done = true;

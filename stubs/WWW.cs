@@ -9,6 +9,8 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
+		// Requests in flight: while there are any, the host lets frames take their real time.
+		public static int Pending;
 		volatile bool done;
 		string _error, _text = "";
 
@@ -21,6 +23,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			Engine.Emit("www", "url", url);
+			System.Threading.Interlocked.Increment(ref Pending);
 			string proxy = Environment.GetEnvironmentVariable(url.StartsWith("https:") ? "HTTPS_PROXY" : "HTTP_PROXY");
 			var handler = new HttpClientHandler();
 			if (!string.IsNullOrEmpty(proxy)) handler.Proxy = new WebProxy(proxy);
@@ -37,6 +40,7 @@ namespace UnityEngine
 				}
 				catch (Exception e) { _error = e.Message; }
 				done = true;
+				System.Threading.Interlocked.Decrement(ref Pending);
 			});
 		}
 

@@ -152,6 +152,7 @@ public class MenuTests
 			t.Run("tap News");
 			Assert.Equal(7, DataFile.Instance.LoadIntValue("JNValue"));
 			Assert.Null(Get<TweenAlpha>("News"));
+			Assert.Equal(1f, Get<UISprite>("News").alpha);
 		}
 		Assert.Equal("GET http://studio.example/News/new.txt HTTP/1.1", server.Request);
 	}
@@ -199,7 +200,7 @@ public class MenuTests
 		var panel = Get<UISprite>("komiksy(Clone)/Anchor/Panel/Miami/Page1/panel1");
 		t.Run("tap komiksy(Clone)", "wait 0.5");
 		Assert.Equal(0f, panel.alpha);
-		for (int i = 0; i < 6; i++) t.Run("tap komiksy(Clone)", "wait 0.5");
+		for (int i = 0; i < 6; i++) t.Run("tap komiksy(Clone)", "wait 0.6");
 		Assert.Equal(1f, panel.alpha);
 		t.Run("wait 2");
 		Assert.True(Active("MenuUI"));
