@@ -32,7 +32,7 @@ public static class BoatMissionAssets
 		// Spawn points in world space (the root stays at the origin); the one nearest the yacht is used.
 		Assets.Prefab("MissionPrefabs/Yachts/CoastGuards", () =>
 		{
-			var go = Scenes.Obj("CoastGuards");
+			var go = Scenes.Obj("CoastGuards", null, typeof(CoastGuardSaver));
 			foreach (var p in new[] { new Vector3(330f, 0f, -40f), new Vector3(230f, 0f, -180f), new Vector3(230f, 0f, 120f) })
 				Slot("CoastGuard", go.transform, p, 0f);
 			return go;
@@ -121,14 +121,17 @@ public static class BoatMissionAssets
 		return go;
 	}
 
-	// The drunk boat at the start of its route, which crosses the LA water from east to west and ends there.
+	// The drunk boat leaves the shore south of mission point 08 for the open water and turns back; a node just past
+	// the turn puts it on its outbound line again, head-on to a helicopter that followed it out. It ends west along
+	// the shore. It slows fast in the light, so the light holds it while the helicopter turns round.
 	static GameObject DrunkBoat()
 	{
 		var root = Scenes.Obj("DrunkBoat_LA", null, typeof(StreetsNet));
-		var route = Route(root.transform, "DrunkNode", new[] { new Vector3(450f, 0f, -230f), new Vector3(250f, 0f, -200f),
-			new Vector3(50f, 0f, -230f), new Vector3(-150f, 0f, -200f), new Vector3(-350f, 0f, -230f), new Vector3(-450f, 0f, -330f) }, false);
+		var route = Route(root.transform, "DrunkNode", new[] { new Vector3(-70f, 0f, -200f), new Vector3(-70f, 0f, -600f),
+			new Vector3(-70f, 0f, -550f), new Vector3(-70f, 0f, -260f), new Vector3(-110f, 0f, -215f), new Vector3(-180f, 0f, -215f) }, false);
 		var boat = Boat("DrunkBoat", root.transform, route[0].transform.position, route[1].transform.position, typeof(DrunkBoatController), 14f, 18f);
 		boat.GetComponent<DrunkBoatController>().prevStreetNode = boat.GetComponent<DrunkBoatController>().nextStreetNode = route[0];
+		boat.GetComponent<DrunkBoatController>().acceleration = 60f;
 		return root;
 	}
 

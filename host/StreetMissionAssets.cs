@@ -17,7 +17,7 @@ public static class StreetMissionAssets
 		Assets.Clip("Samples/trafienie_rakieta_1", "Samples/trafienie_rakieta_2");
 		foreach (var n in new[] { "RocketObj", "RocketObjCar", "RocketObjLAM5", "RocketObjTony" }) Rocket(n, typeof(Rocket), 25f, 1f);
 		Rocket("RocketObjLA", typeof(RocketLA), 15f, 4f);
-		Assets.Prefab("MissionPrefabs/Tony/Tony", () => Target("Tony", typeof(TonyMontanaController)));
+		Assets.Prefab("MissionPrefabs/Tony/Tony", () => Target("Tony", typeof(TonyMontanaController), typeof(TonysPath)));
 		Assets.Prefab("MissionPrefabs/NightWolf/NightWolfLA", () => Target("NightWolfLA", typeof(AudioSource), typeof(NightWolfLA), typeof(TonyMontanaController)));
 		foreach (var n in new[] { "Terrorists_NY4", "Terrorists_LA5" }) Terrorists(n, new Vector3(90f, 0f, 76f), new Vector3(110f, 0f, 76f));
 		Terrorists("Terrorists_Miami10", new Vector3(-116f, 0f, 124f), new Vector3(-152f, 0f, 124f));

@@ -40,7 +40,7 @@ public class BoatMissionTests
 	[Theory]
 	[InlineData("LA_01", 8, "fly DrugSmugglers(Clone) 30;fly DrugSmugglers2(Clone) 30")]
 	[InlineData("LA_01", 0, "fly DrugSmugglers(Clone) 25")]
-	[InlineData("LA_01", 7, "fly DrunkNode4 20;wait 3.5;fly DrunkBoat 10")]
+	[InlineData("LA_01", 7, "fly DrunkBoat 30")]
 	[InlineData("maiami_01", 5, "fly Yacht(Clone) 20")]
 	[InlineData("NY_01", 4, "fly TowBoat 15;tow TowGoal 25")]
 	public void EachBoatCellIsWonAsAPlayerFliesIt(string city, int index, string play)
