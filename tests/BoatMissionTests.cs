@@ -10,7 +10,6 @@ public class BoatMissionTests
 {
 	static CoastGuardBoat[] Guards() { return Object.FindObjectsOfType(typeof(CoastGuardBoat)).Cast<CoastGuardBoat>().ToArray(); }
 	static bool Won() { return Go("success").activeSelf && !Go("fail").activeSelf; }
-	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception") || l.Contains("has no receiver")); }
 
 	// The city's mission point for that index, accepted; the mission objects are out after the start delay.
 	static TestHost Mission(string city, int index)

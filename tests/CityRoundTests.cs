@@ -20,7 +20,6 @@ public class CityRoundTests
 		return t;
 	}
 
-	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception")); }
 
 	[Theory]
 	[InlineData(0, false, 15, 200, "Asset_Art_lowend_only")]

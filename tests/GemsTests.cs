@@ -32,7 +32,6 @@ public class GemsTests
 		Start(1, t);
 	}
 
-	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception")); }
 
 	[Theory]
 	[InlineData(3, "maiami_01", 6)]

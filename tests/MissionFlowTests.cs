@@ -32,7 +32,6 @@ public class MissionFlowTests
 		return t;
 	}
 
-	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception")); }
 
 	[Fact]
 	public void AWaveOffersThePointWhoseBriefingPausesAndDeclineResumes()

@@ -18,7 +18,6 @@ public class PatrolTests
 		return t;
 	}
 
-	static void Clean(TestHost t) { Assert.Equal("", string.Join("\n", t.Lines.Where(l => l.StartsWith("exception") || l.Contains("has no receiver")))); }
 
 	// The suspect drives into the light (where the light meets the ground).
 	static void Spot(TestHost t, EnemiesController e)

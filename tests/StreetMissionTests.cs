@@ -23,7 +23,6 @@ public class StreetMissionTests
 		return t;
 	}
 
-	static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception") || l.Contains("has no receiver")); }
 
 	// The suspect drives into the light and its police car reaches it.
 	static PoliceCarController Ram(TestHost t, EnemiesController e)

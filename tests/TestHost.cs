@@ -26,6 +26,9 @@ public sealed class TestHost : IDisposable
 	public static GameObject Go(string name) { return Host.FindAny(name); }
 	public static T C<T>(string name) where T : Component { return Go(name).GetComponent<T>(); }
 
+	// Nothing went wrong in the run: no exception in a script, no message without a receiver.
+	public static void Clean(TestHost t) { Assert.DoesNotContain(t.Lines, l => l.StartsWith("exception") || l.Contains("has no receiver")); }
+
 	void Keep(string line) { Lines.Add(line); }
 	public void Run(params string[] commands) { foreach (var c in commands) Host.Execute(c); }
 	public bool Printed(string part) { return Lines.Exists(l => l.Contains(part)); }
