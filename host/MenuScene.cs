@@ -1,6 +1,6 @@
 // The menu's parts that the scripts load or look up: the "MenuUI" prefab (screens and buttons wired as the
 // scripts expect), the comic prefab "PrefabsSuspect/komiksy", the menu "Main Camera", the "loadingScene"
-// builder, and the host commands "ad loaded|failed" (the ad network answers) and "gui" (what OnGUI drew).
+// builder, and the host commands "ad [interstitial] loaded|failed" (the ad network answers, for the banner or the full-screen ad) and "gui" (what OnGUI drew).
 // Screens slide as NGUI menus do: each has TweenPositions, group 0 slides it in and group 1 out.
 using System.Linq;
 using UnityEngine;
@@ -21,8 +21,12 @@ public static class MenuScene
 	{
 		Host.Commands["ad"] = (h, a) =>
 		{
-			if (a[0] == "loaded") AdMobAndroidManager.RaiseReceivedAd();
-			else AdMobAndroidManager.RaiseFailedToReceiveAd(string.Join(" ", a.Skip(1)));
+			bool full = a[0] == "interstitial";
+			if (full) a = a.Skip(1).ToArray();
+			string error = string.Join(" ", a.Skip(1));
+			if (a[0] == "loaded") { if (full) AdMobAndroidManager.RaiseInterstitialReceived(); else AdMobAndroidManager.RaiseReceivedAd(); }
+			else if (full) AdMobAndroidManager.RaiseInterstitialFailed(error);
+			else AdMobAndroidManager.RaiseFailedToReceiveAd(error);
 			Engine.Frame(Host.FrameTime);
 		};
 		Host.Commands["gui"] = (h, a) => { foreach (var d in GUI.Drawn) Engine.Emit("gui", "draw", d); };

@@ -77,7 +77,6 @@ public sealed class DataFile
 	public bool XpGain
 	{
 		get { return LoadBool("XpGain", false); }
-		set { SaveBool("XpGain", value); }
 	}
 
 	// 0 accelerometer, 1 left stick (dual), 2 right stick (single).
@@ -123,25 +122,21 @@ public sealed class DataFile
 	public int ChopperUpgrade
 	{
 		get { return LoadIntValue("ChopperUpgrade"); }
-		set { SaveIntValue("ChopperUpgrade", value); }
 	}
 
 	public int SightUpgrade
 	{
 		get { return LoadIntValue("SightUpgrade"); }
-		set { SaveIntValue("SightUpgrade", value); }
 	}
 
 	public int PoliceUpgrade
 	{
 		get { return LoadIntValue("PoliceUpgrade"); }
-		set { SaveIntValue("PoliceUpgrade", value); }
 	}
 
 	public bool Nightwolf
 	{
 		get { return LoadBool("Nightwolf", false); }
-		set { SaveBool("Nightwolf", value); }
 	}
 
 	public bool AC_130
@@ -159,7 +154,6 @@ public sealed class DataFile
 	public bool EverythingUnlocked
 	{
 		get { return LoadBool("EverythingUnlocked", false); }
-		set { SaveBool("EverythingUnlocked", value); }
 	}
 
 	public bool WatchedTutorial

@@ -122,6 +122,7 @@ public class PoliceTrigger : MonoBehaviour
 				return;
 			roundStarted = true;
 			bPause = false;
+			AdsManager.AutoHideBanner();
 			// The first wave; PoliceCarController spawns the later ones.
 			for (int i = 0; i < num; i++)
 				streetSystem.spawnThieves(1, level, "thievesCars");
@@ -144,8 +145,8 @@ public class PoliceTrigger : MonoBehaviour
 		hud.SetTime(worldTime);
 	}
 
-	// The collider sits where the light's beam meets the ground (y = 0), or below the light when
-	// the beam points too far sideways.
+	// The collider sits where the light's beam meets the ground (y = 0), but no farther along the
+	// beam than the light reaches (lightRange), or below the light when the beam points too far sideways.
 	private void FollowLight()
 	{
 		if (hc == null || hc.light_ == null)
@@ -153,12 +154,13 @@ public class PoliceTrigger : MonoBehaviour
 		Transform light = hc.light_.transform;
 		Vector3 dir = light.forward;
 		if (dir.y < -0.1f)
-			transform.position = light.position - dir * (light.position.y / dir.y);
+			transform.position = light.position + dir * Mathf.Min(light.position.y / -dir.y, hc.lightRange);
 		else
 			transform.position = new Vector3(light.position.x, 0f, light.position.z);
 	}
 
-	// The round ends once: XP is added before the screen shows XpPoints and the level.
+	// The round ends once: XP is added before the screen shows XpPoints and the level; a full-screen
+	// ad is requested (AdsManager shows it when it loads).
 	private void TimeOut()
 	{
 		roundOver = true;
@@ -170,6 +172,8 @@ public class PoliceTrigger : MonoBehaviour
 		Achievements.Instance.SaveProfile();
 		DataFile.Instance.Save();
 		GameObject.Find("HUD").GetComponent<HUDController>().ShowTimeOut(points);
+		if (!DataFile.Instance.IsFullVersion)
+			AdsManager.RequestFullscreenAd();
 	}
 
 	// Spotting: a suspect that meets the light is locked on, sped up and chased by one police car,
@@ -227,13 +231,13 @@ public class PoliceTrigger : MonoBehaviour
 	}
 
 	// The lit suspect left the light (or was caught): points tick slower again and its police car
-	// no longer sees it.
+	// no longer sees it. The Miami 4 escort stops moving once unlit; other mission cars stay in sight.
 	public void _OnTriggerExit(Collider other)
 	{
 		if (other == null)
 			return;
 		PoliceCarController_Mission escort = other.GetComponent<PoliceCarController_Mission>();
-		if (escort != null)
+		if (escort != null && escort.missionType == 4 && City == 0)
 			escort.bIsInSight = false;
 		if (colliderOwner1 == null || other.gameObject != colliderOwner1)
 			return;
@@ -244,7 +248,7 @@ public class PoliceTrigger : MonoBehaviour
 			policeCar1.GetComponent<PoliceCarController>().bSuspectInSight = false;
 	}
 
-	// The mission table (notes: missions.md), per city and mission index: "StreetSystem spawn tokens|prefabs under
+	// The mission table, per city and mission index: "StreetSystem spawn tokens|prefabs under
 	// MissionPrefabs/|rule", the rule being the thievesCounter a win needs (0: the event itself) or "all": one
 	// event per reporting target in the prefabs.
 	static readonly string[][] Table = {
@@ -474,12 +478,15 @@ public class PoliceTrigger : MonoBehaviour
 		Result(tier.stars, ((int)taken / 60).ToString("00") + ":" + ((int)taken % 60).ToString("00"), "+" + reward + "xp");
 	}
 
-	// The result screen (0 stars: the fail panel); play stands still under it.
+	// The result screen (0 stars: the fail panel); play stands still under it. A knob spot the
+	// helicopter is in goes with the mission, so its knob is put away and input comes back here.
 	private void Result(int stars, string time, string reward)
 	{
 		missionOver = true;
 		bPause = true;
 		pc.bPause = true;
+		pc.cutInput = false;
+		knob.SetActive(false);
 		hud.HUDShowButtons(false);
 		missionCompleted.Show(stars, time, reward);
 	}

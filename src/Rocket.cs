@@ -56,7 +56,7 @@ public class Rocket : MonoBehaviour{
 		}
 		
 		// The script sits on a child, and the parent is what gets moved and rotated.
-		transform.parent.Translate(transform.parent.transform.forward * Time.deltaTime * speed);
+		transform.parent.Translate(transform.parent.transform.forward * Time.deltaTime * speed, Space.World);
 	}
 	
 	/// <summary>

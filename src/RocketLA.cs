@@ -28,7 +28,7 @@ public class RocketLA : Rocket
 			}
 		}
 		
-		transform.parent.Translate(transform.parent.transform.forward * Time.deltaTime * speed);
+		transform.parent.Translate(transform.parent.transform.forward * Time.deltaTime * speed, Space.World);
 		
 		if (Vector3.Distance(transform.position, GameObject.Find("NightWolfLA(Clone)").transform.position) < 1.0f)
 		{

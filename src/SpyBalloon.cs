@@ -57,7 +57,7 @@ public class SpyBalloon : MonoBehaviour
                 speed += accel * Time.deltaTime;
 
                 Vector3 v = -Vector3.up * Time.deltaTime * speed;
-                transform.Translate(v);
+                transform.Translate(v, Space.World);
 
                 transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), speed);
 

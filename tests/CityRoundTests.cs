@@ -88,7 +88,7 @@ public class CityRoundTests
 			DataFile.Instance.ChopperModel = model;
 			DataFile.Instance.XpPoints = xp;
 			DataFile.Instance.WatchedTutorial = true;
-			DataFile.Instance.Nightwolf = nightwolf;
+			DataFile.Instance.SaveIntValue("Nightwolf", nightwolf ? 1 : 0);
 			DataFile.Instance.SaveIntValue("EverythingUnlocked", unlocked);
 		});
 		Assert.Equal(open, !Go("CHOOSE_HELI").activeSelf);
@@ -208,13 +208,32 @@ public class CityRoundTests
 		Clean(t);
 	}
 
+	// On Low quality the round arms the banner's auto-hide, so a banner that loads hides 55 s later; the time-out
+	// requests a full-screen ad, which shows when it loads.
+	[Fact]
+	public void TheRoundHidesTheBannerAndShowsAFullScreenAdAfterTheTimeOut()
+	{
+		using var t = City();
+		t.Run("ad loaded", "wait 54");
+		Assert.False(t.Printed("hideBanner"));
+		t.Run("wait 2");
+		Assert.True(t.Printed("ad call=hideBanner hide=True"));
+		Pt.worldTime = 1f;
+		t.Run("wait 2");
+		Assert.True(t.Printed("ad call=requestInterstitial"));
+		Assert.False(t.Printed("displayInterstitial"));
+		t.Run("ad interstitial loaded");
+		Assert.True(t.Printed("ad call=displayInterstitial loaded=True"));
+		Clean(t);
+	}
+
 	[Theory]
 	[InlineData(false, 1)]
 	[InlineData(true, 3)]
 	public void XpComesFromArrestsWavesAndTime(bool gain, int factor)
 	{
 		using var t = City(choose: false);
-		DataFile.Instance.XpGain = gain;
+		DataFile.Instance.SaveIntValue("XpGain", gain ? 1 : 0);
 		Pt.thievesCatchedNum = 3;
 		Pt.wavesCompleted = 2;
 		Pt.timeSummary = 61.5f;

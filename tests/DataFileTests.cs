@@ -19,7 +19,7 @@ public class DataFileTests
 
 		d.XpPoints = 1200;
 		d.Quality = 1;
-		d.EverythingUnlocked = true;
+		d.SaveIntValue("EverythingUnlocked", 1);
 		d.SaveIntValue("AdsDisabled", 1);
 		d.SaveFloatValue("bonus_mode_03", 61.5f);
 		d.SaveStringValue("Achievements_1", "a1");

@@ -119,7 +119,7 @@ public class GemsTests
 	public void StarsAndXpComeFromThePathsTiers(int hover, bool xpGain, int stars, int xp)
 	{
 		using var t = Start(1);
-		DataFile.Instance.XpGain = xpGain;
+		DataFile.Instance.SaveIntValue("XpGain", xpGain ? 1 : 0);
 		t.Run("tap GemsTutorialOK");
 		Fly(t, hover);
 		for (int k = 0; k < 4; k++) Assert.Equal(k == stars, Go("Rfg/star" + k).activeSelf);

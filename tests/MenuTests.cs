@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -13,16 +12,11 @@ using Xunit;
 public class MenuTests
 {
 	// A new run of the program with these saved values ("i\tKey\t1" lines). The host runs in this one process,
-	// so what a new process starts with is cleared: the ad manager's banner state, the sign-in.
+	// so what a new process starts with is cleared: the sign-in (TestHost clears the banner state).
 	static TestHost Fresh(string prefs, params string[] saved)
 	{
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid() + ".prefs");
 		if (saved.Length > 0) File.WriteAllLines(prefs, saved);
-		foreach (var f in new[] { "bannerVisible", "autohideBanner", "bannerTimer" })
-		{
-			var fi = typeof(AdsManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static);
-			fi.SetValue(null, fi.FieldType == typeof(bool) ? (object)false : 0f);
-		}
 		PlayGameServices.signedIn = false;
 		return new TestHost(prefs);
 	}

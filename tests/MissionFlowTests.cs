@@ -136,7 +136,7 @@ public class MissionFlowTests
 	public void AWinGivesStarsByTimeTakenXpAndSavesTheNextIndex(float taken, int stars, int xp, bool gain)
 	{
 		using var t = Accepted("maiami_01", 0);
-		DataFile.Instance.XpGain = gain;
+		DataFile.Instance.SaveIntValue("XpGain", gain ? 1 : 0);
 		int factor = gain ? 3 : 1;
 		Pt.worldTime = 90f - taken;
 		Pt.missionComplete(1);

@@ -71,6 +71,22 @@ public class ObjectiveMissionTests
 		Assert.True(Pt.knob != null && !Pt.knob.activeSelf);
 	}
 
+	// A mission lost in a drop ends with input given back and the knob put away, and Retry starts with both.
+	[Fact]
+	public void RetryAfterALossInsideADropGivesInputBackAndHidesTheKnob()
+	{
+		using var t = Accepted("NY_01", 3);
+		t.Run("fly SpecOps1 12");
+		Assert.True(Heli.cutInput && Pt.knob.activeSelf);
+		Pt.worldTime = 0.5f;
+		t.Run("wait 1");
+		Assert.True(Shown("fail"));
+		Assert.False(Pt.knob.activeSelf);
+		t.Run("tap Retry", "wait 0.5");
+		Assert.False(Heli.cutInput || Pt.knob.activeSelf);
+		Clean(t);
+	}
+
 	[Theory]
 	[InlineData("maiami_01", 5)]
 	[InlineData("NY_01", 2)]
@@ -95,6 +111,7 @@ public class ObjectiveMissionTests
 			Assert.Equal(height, cam.height);
 			Assert.Equal(clip, sound.clip);
 			Assert.False(b.renderer.enabled);
+			Assert.True(b.transform.position.y < 1f);
 		}
 		Won(t);
 	}

@@ -113,6 +113,44 @@ public class StreetMissionTests
 		Clean(t);
 	}
 
+	// LA 3: the van chases the driving limo; at the limo's start node, which the limo has left, nothing happens.
+	[Fact]
+	public void TheLA3VanBlowsUpWhereItReachesTheDrivingLimoOnly()
+	{
+		using var t = Accepted("LA_01", 2);
+		t.Run("wait 6");
+		var ss = Find<StreetSystem>();
+		var van = Find<VanWithBombController>();
+		var limo = Find<PoliceCarController_Mission>();
+		van.nextStreetNode = ss.policeGoal.gameObject;
+		van.transform.position = ss.policeGoal.transform.position;
+		t.Run("wait 0.05");
+		Assert.Empty(Clones("Fire"));
+		Assert.Equal(limo.prevStreetNode, van.goal.gameObject);
+		van.transform.position = limo.transform.position + limo.transform.forward * 3f;
+		t.Run("wait 0.05");
+		Assert.True(Vector3.Distance(Clones("Fire").Single().transform.position, limo.transform.position) < 5f);
+		t.Run("wait 1.6");
+		Assert.True(Go("fail").activeSelf);
+		Clean(t);
+	}
+
+	// NY 7: the race car, in sight from its start, keeps its speed after the light leaves it.
+	[Fact]
+	public void TheNY7RaceCarKeepsItsSpeedAfterTheLightLeavesIt()
+	{
+		using var t = Accepted("NY_01", 6);
+		var car = Find<PoliceCarController_Mission>();
+		var at = car.transform.position;
+		car.transform.position = Pt.transform.position;
+		t.Run("wait 0.1");
+		car.transform.position = at;
+		t.Run("wait 0.5");
+		Assert.True(car.bIsInSight);
+		Assert.Equal(3f * car.vect.magnitude, car.phys.velocity.magnitude, 1);
+		Clean(t);
+	}
+
 	[Fact]
 	public void TerroristRocketsCostThreeSecondsAndEndTheMissionAtFive()
 	{
@@ -121,22 +159,21 @@ public class StreetMissionTests
 		heli.position = new Vector3(100f, 10f, 100f);
 		heli.rotation = Quaternion.Euler(0f, 180f, 0f);
 		t.Run("tilt 0 -0.3 -1");
+		// The terrorists' rockets fly to the helicopter; each hit costs three seconds, at five or less one ends it.
 		for (int k = 0; k < 2; k++)
 		{
-			GameObject rocket = null;
-			for (int w = 0; w < 150 && rocket == null; w++)
-			{
-				t.Run("wait 0.033");
-				rocket = Clones("RocketObjCar").FirstOrDefault(r => r.transform.childCount > 0);
-			}
-			Assert.Empty(Clones("RocketObj"));
 			if (k == 1) Pt.worldTime = 5f;
-			float before = Pt.worldTime;
-			rocket.transform.position = heli.position + new Vector3(0f, 4f, 0f);
-			t.Run("wait 0.05");
-			Assert.Equal(0, rocket.transform.childCount);
-			Assert.InRange(Pt.worldTime, k == 0 ? before - 3.1f : 0f, k == 0 ? before - 3f : 0f);
-			Assert.Equal(3f, Pt.missionPenaltyTime);
+			float before = Pt.worldTime, penalty = Pt.missionPenaltyTime;
+			for (int w = 0; w < 150 && Pt.missionPenaltyTime == penalty && Pt.worldTime > 0f; w++)
+			{
+				before = Pt.worldTime;
+				t.Run("wait 0.033");
+			}
+			Assert.NotEmpty(Clones("RocketObjCar"));
+			Assert.Empty(Clones("RocketObj"));
+			float hits = (Pt.missionPenaltyTime - penalty) / 3f;
+			Assert.True(k == 0 ? hits >= 1f : hits == 0f && before > 1f);
+			Assert.InRange(Pt.worldTime, k == 0 ? before - 3.1f * hits : 0f, k == 0 ? before - 3f * hits : 0f);
 		}
 		t.Run("wait 0.5");
 		Assert.True(Go("fail").activeSelf);

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the host as the program does, with its own saved-progress file, and keeps what it prints.
+// Starts the host as the program does, with its own saved-progress file, and keeps what it prints. The host runs in
+// this one process, so the ad manager's banner state, which a new process starts without, is cleared.
 public sealed class TestHost : IDisposable
 {
 	public readonly Host Host;
@@ -18,6 +20,11 @@ public sealed class TestHost : IDisposable
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "chase-test-" + Guid.NewGuid() + ".prefs");
 		Engine.Output -= Keep;
 		Engine.Output += Keep;
+		foreach (var f in new[] { "bannerVisible", "autohideBanner", "bannerTimer" })
+		{
+			var fi = typeof(AdsManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static);
+			fi.SetValue(null, fi.FieldType == typeof(bool) ? (object)false : 0f);
+		}
 		Host = new Host(Prefs);
 		Host.Start();
 	}
