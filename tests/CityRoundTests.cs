@@ -171,6 +171,10 @@ public class CityRoundTests
 		Assert.True(offset() < 0.5f);
 		t.Run("tilt 0.4 -0.3 -1", "wait 0.2");
 		Assert.True(offset() > 3f);
+		// Leaning into a turn, the light's trigger goes no farther along the beam than the light reaches.
+		t.Run("tilt 0.9 0.5 -0.6", "wait 1.5");
+		float reach = Vector3.Distance(Go("Blob Light Projector").transform.position, Pt.transform.position);
+		Assert.InRange(reach, 29f, C<HeliController>("Helicopter").lightRange + 0.01f);
 		Clean(t);
 	}
 
