@@ -424,7 +424,7 @@ namespace UnityEngine
 			{
 				var todo = Live().Where(b => !started.Contains(b)).ToList();
 				if (todo.Count == 0) return;
-				foreach (var b in todo) { if (started.Add(b) && !b.destroyed && b.isActiveAndEnabled) Call(b, "Start"); }
+				foreach (var b in todo) { if (!b.destroyed && b.isActiveAndEnabled && started.Add(b)) Call(b, "Start"); }
 			}
 		}
 		static void Broadcast(string method)

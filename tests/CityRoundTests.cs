@@ -277,6 +277,16 @@ public class CityRoundTests
 		Clean(t);
 	}
 
+	[Fact]
+	public void TheLeftStickChosenInThePauseOptionsSteers()
+	{
+		using var t = City();
+		t.Run("tap pauseGame", "tap Options", "wait 1", "tap ChangeScheme", "tap BackFromOptions", "wait 1.5", "tap Resume", "wait 0.5");
+		t.Run("touch 240 160 began", "touch 240 200 moved", "wait 0.3");
+		Assert.Equal(0.3f, C<PlayerController>("HeliControl").v);
+		Clean(t);
+	}
+
 	[Theory]
 	[InlineData("NY_01", "Restart", 2, true, "NY_01")]
 	[InlineData("LA_01", "MainMenu", 0, false, "menu")]

@@ -64,6 +64,19 @@ public class PatrolTests
 	}
 
 	[Fact]
+	public void ASuspectInSightSwervesRoundACarAhead()
+	{
+		using var t = Round();
+		var e = Thieves()[0];
+		Go("HeliControl").transform.position = e.transform.position + new Vector3(0f, 10f, -20f);
+		t.Run("wait 0.1");
+		GameObject.FindGameObjectsWithTag("civilCars").First(c => c.collider.enabled).transform.position = e.trigger.transform.position;
+		t.Run("wait 0.1");
+		Assert.True(e.tryToAvoid);
+		Clean(t);
+	}
+
+	[Fact]
 	public void CatchesScoreWithAGrowingMultiplierAndEndWavesWithABiggerOne()
 	{
 		using var t = Round();
