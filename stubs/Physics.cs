@@ -67,7 +67,8 @@ namespace UnityEngine
 				if (!now.ContainsKey(kv.Key) && InWorld(kv.Value.a) && InWorld(kv.Value.b))
 					events.Add(new KeyValuePair<Contact, string>(kv.Value, "Exit"));
 			contacts = now;
-			foreach (var e in events) Dispatch(e.Key, e.Value);
+			// A message sent earlier in this step may have put a side away; a pair with a side no longer in the world is not sent, as for Exit.
+			foreach (var e in events) if (InWorld(e.Key.a) && InWorld(e.Key.b)) Dispatch(e.Key, e.Value);
 		}
 
 		static Contact MakeContact(Shape a, Shape b, bool trigger)
