@@ -70,6 +70,8 @@ public partial class Host
 			case "tap":
 				var go = FindAny(rest);
 				if (go == null) { Engine.Emit("error", "msg", "no object " + rest); return; }
+				// The player taps only what is shown: an object not active in the hierarchy gets nothing.
+				if (!go.activeInHierarchy) { Engine.Emit("error", "msg", "hidden object " + rest); return; }
 				Engine.Frame(FrameTime, () => Engine.SendToBehaviours(go, "OnClick", null));
 				return;
 			case "tilt": Input.acceleration = new Vector3(F(a[0]), F(a[1]), F(a[2])); Engine.Frame(FrameTime); return;

@@ -274,7 +274,7 @@ public class MenuTests
 	{
 		using (var t = Launch())
 		{
-			t.Run("tap BuyFull", "tap Shop", "wait 1");
+			t.Run("tap BuyFull", "wait 1");
 			Assert.False(DataFile.Instance.IsFullVersion);
 			Assert.True(Active("BuyFull"));
 			// The test's own call stands for a completed purchase.

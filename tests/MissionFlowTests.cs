@@ -78,7 +78,7 @@ public class MissionFlowTests
 		float clock = Pt.worldTime;
 		t.Run("wait 0.5");
 		Assert.Equal(clock - 0.5f, Pt.worldTime, 2);
-		t.Run("tap pauseGame", "wait 0.5");
+		t.Run("tap Resume", "tap pauseGame", "wait 0.5");
 		Assert.True(Pt.bPause);
 		Clean(t);
 	}
