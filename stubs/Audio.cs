@@ -8,7 +8,7 @@ namespace UnityEngine
 		public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Logarithmic, Linear }
 
 	public class AudioSource : Behaviour
 	{

@@ -15,7 +15,7 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld }
 
 	public static class SystemInfo
 	{

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static event Action<string> Output;
 		public static string loadedLevelName = "";
 		public static bool QuitRequested;
-		internal static float levelLoadTime;
 		internal static bool Loading { get { return loadDepth > 0; } }
 		static int loadDepth;
 		static List<Component> loadCreated = new List<Component>();
@@ -37,7 +36,7 @@ namespace UnityEngine
 		{
 			foreach (var g in Objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			Objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); loadCreated.Clear();
-			pendingLevel = null; loadedLevelName = ""; QuitRequested = false; startsPending = true; started.Clear(); loadDepth = 0; fixedAccumulator = 0; levelLoadTime = 0;
+			pendingLevel = null; loadedLevelName = ""; QuitRequested = false; startsPending = true; started.Clear(); loadDepth = 0; fixedAccumulator = 0;
 			Time.Reset();
 			Random.seed = 0;
 			SceneCleared();
@@ -343,7 +342,6 @@ namespace UnityEngine
 			destroyQueue.RemoveAll(k => k.Key.destroyed);
 			SceneCleared();
 			loadedLevelName = name;
-			levelLoadTime = Time._time;
 			Emit("scene", "name", name);
 			BeginLoad();
 			try { SceneBuilder?.Invoke(name); }
@@ -364,10 +362,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutinesOf(Behaviour owner, string method = null)
+		internal static void StopCoroutinesOf(Behaviour owner)
 		{
 			foreach (var c in coroutines)
-				if (c.owner == (object)owner && (method == null || (c.method != null && c.method.Contains("<" + method + ">")))) c.done = true;
+				if (c.owner == (object)owner) c.done = true;
 		}
 
 		static bool Ready(Coroutine co)

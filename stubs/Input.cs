@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27, Joystick1Button0 = 350 }
+	public enum KeyCode { Escape = 27, Joystick1Button0 = 350 }
 
 	public struct Touch
 	{
@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		// Host: the key is down during the next frame only.
 		public static void PressKey(KeyCode key) { held.Add(key); tapsPending.Add(key); }
-		// Host: hold a key down or release it.
-		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); tapsPending.Remove(key); }
 		// Host: finger fingerId at a screen position (pixels from the bottom left) in a phase, seen as such by the next frame.
 		// Later frames turn Began/Moved into Stationary and lift a finger after its Ended/Canceled frame.
 		public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)

@@ -16,7 +16,6 @@ namespace UnityEngine
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material() { shader = new Shader(); }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name + " (Instance)";
@@ -27,7 +26,7 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { Color c; colors.TryGetValue(propertyName, out c); return c; }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{
@@ -50,7 +49,6 @@ namespace UnityEngine
 		}
 
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < w && y < h ? pixels[y * w + x] : new Color(0, 0, 0, 0); }
 		public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) System.Array.Copy(colors, pixels, System.Math.Min(colors.Length, pixels.Length)); }
 		public void Apply() { }
 	}
@@ -58,7 +56,6 @@ namespace UnityEngine
 	public class LightmapData
 	{
 		public Texture2D lightmapFar;
-		public Texture2D lightmapNear;
 	}
 
 	public static class LightmapSettings

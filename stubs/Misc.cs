@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Emit("log", "msg", message != null ? message.ToString() : "Null"); }
-		public static void LogError(object message) { Engine.Emit("error", "msg", message != null ? message.ToString() : "Null"); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -45,9 +44,6 @@ namespace UnityEngine
 		public bool loop = true;
 		public float startLifetime = 5f;
 		public float startSize = 1f;
-		public bool isPlaying { get; private set; } = true;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	// The engine's halo effect has no script class; this one lets GetComponent("Halo") find a Behaviour.

@@ -11,10 +11,7 @@ namespace UnityEngine
 		public static float time { get { return inFixed ? _fixedTime : _time; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : _dt * timeScale; } }
 		public static float unscaledDeltaTime { get { return _dt; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedTime { get { return _fixedTime; } }
 		public static float realtimeSinceStartup { get { return _unscaled; } }
-		public static float timeSinceLevelLoad { get { return _time - Engine.levelLoadTime; } }
 		internal static void Reset() { _time = _unscaled = _dt = _fixedTime = 0; timeScale = 1f; fixedDeltaTime = 1f / 60f; frameCount = 0; inFixed = false; }
 	}
 }

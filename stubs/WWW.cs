@@ -14,14 +14,12 @@ namespace UnityEngine
 		volatile bool done;
 		string _error, _text = "";
 
-		public string url { get; private set; }
 		public bool isDone { get { return done; } }
 		public string error { get { return done ? _error : null; } }
 		public string text { get { return done ? _text : ""; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Engine.Emit("www", "url", url);
 			System.Threading.Interlocked.Increment(ref Pending);
 			string proxy = Environment.GetEnvironmentVariable(url.StartsWith("https:") ? "HTTPS_PROXY" : "HTTP_PROXY");
