@@ -12,10 +12,14 @@ public sealed class TestHost : IDisposable
 	public readonly Host Host;
 	public readonly List<string> Lines = new List<string>();
 	public readonly string Prefs;
+	// The saved-progress files of the run's hosts (temp files; a restart reuses one) go when the run ends.
+	static readonly HashSet<string> prefsFiles = new HashSet<string>();
+	static TestHost() { AppDomain.CurrentDomain.ProcessExit += (s, e) => { foreach (var f in prefsFiles) File.Delete(f); }; }
 
 	public TestHost(string prefs = null)
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "chase-test-" + Guid.NewGuid() + ".prefs");
+		prefsFiles.Add(Prefs);
 		Engine.Output -= Keep;
 		Engine.Output += Keep;
 		Host = new Host(Prefs);
