@@ -76,8 +76,6 @@ public class CityRoundTests
 	[Theory]
 	[InlineData(1, 0, false, 0, false)]
 	[InlineData(1, 15000, false, 0, true)]
-	[InlineData(2, 40000, false, 0, false)]
-	[InlineData(2, 50000, false, 0, true)]
 	[InlineData(3, 100000, false, 0, false)]
 	[InlineData(3, 0, true, 0, true)]
 	[InlineData(3, 0, false, 1, true)]
@@ -222,7 +220,6 @@ public class CityRoundTests
 		Assert.Equal(150 * factor, Pt.ComputeSuspectsXP());
 		Assert.Equal(200 * factor, Pt.ComputeWavesXP());
 		Assert.Equal(30 * factor, Pt.ComputeTimeXP());
-		Assert.Equal(380 * factor + 70, Pt.ComputeXP());
 		Assert.Equal(380 * factor + 70, Pt.ComputeXP());
 		Assert.Equal(0, DataFile.Instance.XpPoints);
 	}

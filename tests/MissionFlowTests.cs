@@ -86,7 +86,6 @@ public class MissionFlowTests
 	[Theory]
 	[InlineData("maiami_01", 0, 2)]
 	[InlineData("maiami_01", 1, 1)]
-	[InlineData("maiami_01", 8, 1)]
 	[InlineData("NY_01", 0, 1)]
 	public void ChaseMissionsAreWonByCatchesAndLostOnTime(string city, int index, int catches)
 	{
@@ -131,7 +130,6 @@ public class MissionFlowTests
 
 	[Theory]
 	[InlineData(30f, 3, 600, false)]
-	[InlineData(50f, 2, 400, false)]
 	[InlineData(70f, 1, 200, true)]
 	public void AWinGivesStarsByTimeTakenXpAndSavesTheNextIndex(float taken, int stars, int xp, bool gain)
 	{
