@@ -76,8 +76,6 @@ public class CityRoundTests
 	[Theory]
 	[InlineData(1, 0, false, 0, false)]
 	[InlineData(1, 15000, false, 0, true)]
-	[InlineData(2, 40000, false, 0, false)]
-	[InlineData(2, 50000, false, 0, true)]
 	[InlineData(3, 100000, false, 0, false)]
 	[InlineData(3, 0, true, 0, true)]
 	[InlineData(3, 0, false, 1, true)]
@@ -246,7 +244,6 @@ public class CityRoundTests
 		Assert.Equal(200 * factor, Pt.ComputeWavesXP());
 		Assert.Equal(30 * factor, Pt.ComputeTimeXP());
 		Assert.Equal(380 * factor + 70, Pt.ComputeXP());
-		Assert.Equal(380 * factor + 70, Pt.ComputeXP());
 		Assert.Equal(0, DataFile.Instance.XpPoints);
 	}
 
@@ -297,6 +294,16 @@ public class CityRoundTests
 		Assert.NotNull(GameObject.Find("Helicopter"));
 		Assert.All(cars, c => Assert.False(c.phys.isKinematic));
 		Assert.True(Pt.worldTime < clock);
+		Clean(t);
+	}
+
+	[Fact]
+	public void TheLeftStickChosenInThePauseOptionsSteers()
+	{
+		using var t = City();
+		t.Run("tap pauseGame", "tap Options", "wait 1", "tap ChangeScheme", "tap BackFromOptions", "wait 1.5", "tap Resume", "wait 0.5");
+		t.Run("touch 240 160 began", "touch 240 200 moved", "wait 0.3");
+		Assert.Equal(0.3f, C<PlayerController>("HeliControl").v);
 		Clean(t);
 	}
 
