@@ -507,21 +507,15 @@ public class PoliceTrigger : MonoBehaviour
 		Resume();
 	}
 
-	// Everything spawned for the mission goes, except the shared knob, which is only put away.
+	// Everything spawned for the mission goes, except the shared knob (Result has put it away).
 	private void ClearMission()
 	{
 		attempt++;
 		delayedMissionID = 0;
 		delayMission = 0f;
 		foreach (Object o in missionObjects)
-		{
-			if (o == null)
-				continue;
-			if (o == knob)
-				knob.SetActive(false);
-			else
+			if (o != null && o != knob)
 				Destroy(o);
-		}
 		missionObjects.Clear();
 	}
 
