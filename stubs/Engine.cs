@@ -143,16 +143,24 @@ namespace UnityEngine
 			return new HashSet<Behaviour>(go.Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.enabled && !b.destroyed));
 		}
 
-		internal static void ActivationChanged(GameObject go, bool wasActive)
+		// go's active state in the hierarchy changed (SetActive, a new parent): what became active wakes and gets
+		// OnEnable, what was active before (before) and is no longer gets OnDisable and loses its coroutines.
+		internal static void ActivationChanged(GameObject go, HashSet<Behaviour> before)
 		{
 			if (go.isAsset || Loading) return;
-			bool now = go.activeInHierarchy;
-			foreach (var c in go.Hierarchy().SelectMany(g => g.components).ToList())
-			{
-				if (!(c is Behaviour b) || !b.enabled || c.destroyed) continue;
-				if (now) { Awaken(c); Call(c, "OnEnable"); }
-				else { StopCoroutinesOf((Behaviour)c); Call(c, "OnDisable"); }
-			}
+			if (go.activeInHierarchy)
+				foreach (var c in go.Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList()))
+				{
+					if (c.destroyed) continue;
+					Awaken(c);
+					if (c is Behaviour b && b.enabled && !before.Contains(b)) Call(b, "OnEnable");
+				}
+			else
+				foreach (var b in before)
+				{
+					StopCoroutinesOf(b);
+					Call(b, "OnDisable");
+				}
 		}
 
 		// Scene building: objects created between BeginLoad and EndLoad get Awake/OnEnable at EndLoad,

@@ -38,24 +38,7 @@ namespace UnityEngine
 			if (_active == value) return;
 			var before = Engine.ActiveBehaviours(this);
 			_active = value;
-			if (isAsset || Engine.Loading) return;
-			if (value)
-			{
-				foreach (var c in Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList()))
-				{
-					if (c.destroyed) continue;
-					Engine.Awaken(c);
-					if (c is Behaviour b && b.enabled && !before.Contains(b)) Engine.Call(b, "OnEnable");
-				}
-			}
-			else
-			{
-				foreach (var b in before)
-				{
-					Engine.StopCoroutinesOf(b);
-					Engine.Call(b, "OnDisable");
-				}
-			}
+			Engine.ActivationChanged(this, before);
 		}
 		internal IEnumerable<GameObject> Hierarchy()
 		{

@@ -17,11 +17,13 @@ namespace UnityEngine
 		{
 			Vector3 pos = position; Quaternion rot = rotation;
 			bool wasActive = gameObject != null && gameObject.activeInHierarchy;
+			// Only an inactive parent turns an active object off; what was active then is gathered first.
+			var before = wasActive && p != null && !p.gameObject.activeInHierarchy ? Engine.ActiveBehaviours(gameObject) : new HashSet<Behaviour>();
 			if (_parent != null) _parent.children.Remove(this);
 			_parent = p;
 			if (p != null) p.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
-			if (gameObject != null && wasActive != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, wasActive);
+			if (gameObject != null && wasActive != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, before);
 		}
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return children.Count; } }
