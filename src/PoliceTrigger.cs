@@ -134,15 +134,21 @@ public class PoliceTrigger : MonoBehaviour
 		}
 		if (bPause || roundOver || MissionStep())
 			return;
+		catchedTime += Time.deltaTime;
+		if (ClockRunOut())
+			TimeOut();
+		hud.SetTime(worldTime);
+	}
+
+	// The clock (round or mission) counts down and the time played up; true once it reaches 0.
+	private bool ClockRunOut()
+	{
 		worldTime -= Time.deltaTime;
 		timeSummary += Time.deltaTime;
-		catchedTime += Time.deltaTime;
-		if (worldTime <= 0f)
-		{
-			worldTime = 0f;
-			TimeOut();
-		}
-		hud.SetTime(worldTime);
+		if (worldTime > 0f)
+			return false;
+		worldTime = 0f;
+		return true;
 	}
 
 	// The collider sits where the light's beam meets the ground (y = 0), but no farther along the
@@ -314,16 +320,8 @@ public class PoliceTrigger : MonoBehaviour
 				StartMission();
 			}
 		}
-		else if (!missionOver)
-		{
-			worldTime -= Time.deltaTime;
-			timeSummary += Time.deltaTime;
-			if (worldTime <= 0f)
-			{
-				worldTime = 0f;
-				missionEnd(0f);
-			}
-		}
+		else if (!missionOver && ClockRunOut())
+			missionEnd(0f);
 		hud.SetTime(worldTime);
 		return true;
 	}
