@@ -185,34 +185,34 @@ public class Achievements: MonoBehaviour {
 	
 	/// <summary>
 	/// Only one achievement per call. After each level, wavesCompleted is set to one below the next
-	/// threshold, so only a later wave can reach the next level. For example, wave 3 reports and
-	/// sets it to 4, and wave 5 reports the next.
+	/// threshold before the report saves the profile, so only a later wave can reach the next level.
+	/// For example, wave 3 sets it to 4 and reports, and wave 5 reports the next.
 	/// </summary>
 	public void updateWavesProgression(int currentWave){
 		if(currentWave <= wavesCompleted)
 			return;
 		wavesCompleted = currentWave;
 		if(currentWave >= wavesLvl1 && currentWave < wavesLvl2){
-			ReportAchievement(aThreeWaves);
 			wavesCompleted = wavesLvl2 - 1;//so player can continue till 5 waves to get second achievement
+			ReportAchievement(aThreeWaves);
 		} else if(currentWave >= wavesLvl2 && currentWave < wavesLvl3){
-			ReportAchievement(aFiveWaves);
 			wavesCompleted = wavesLvl3 - 1;//so player can continue till 10
+			ReportAchievement(aFiveWaves);
 		} else if(currentWave >= wavesLvl3 && currentWave < wavesLvl4){
-			ReportAchievement(aTenWaves);
 			wavesCompleted = wavesLvl4 - 1;//so player can continue till 15
+			ReportAchievement(aTenWaves);
 		} else if(currentWave >= wavesLvl4){
-			ReportAchievement(aFifteenWaves);
 			// Set to 100 (sumThievesCatchedMiami), which is higher than any wave threshold, so no
 			// wave achievement fires again.
 			wavesCompleted = sumThievesCatchedMiami;//so no other achievements are repeated
+			ReportAchievement(aFifteenWaves);
 		}
 	}
 	
 	/// <summary>
 	/// Lower is better. A time is ignored if it is higher than the stored best. Each level sets the
-	/// best just above the next threshold (4.01, then 3.01), so one very fast catch can report all
-	/// three levels in one call.
+	/// best just above the next threshold (4.01, then 3.01) before its report saves the profile, so
+	/// one very fast catch can report all three levels in one call.
 	/// </summary>
 	public void updateCatchedTimeProgression(float currentTime){
 		if(minCatchedTime < currentTime)
@@ -221,18 +221,18 @@ public class Achievements: MonoBehaviour {
 		float previousTime = minCatchedTime;
 		minCatchedTime = currentTime;
 		if(previousTime > minCatchedTimeLvl1 && currentTime < minCatchedTimeLvl1){
-			ReportAchievement(aCatchedTimeLTFive);
 			minCatchedTime = minCatchedTimeLvl2+0.01f;
+			ReportAchievement(aCatchedTimeLTFive);
 		}
 		if(previousTime > minCatchedTimeLvl2 && currentTime < minCatchedTimeLvl2){
-			ReportAchievement(aCatchedTimeLTFour);
 			minCatchedTime = minCatchedTimeLvl3+0.01f;
+			ReportAchievement(aCatchedTimeLTFour);
 		}
 		if(previousTime > minCatchedTimeLvl3 && currentTime < minCatchedTimeLvl3){
+			// -1 blocks all later reports because no time is below it, and unlike 0 (which
+			// LoadProfile reads as 999) it is kept when the profile is loaded again.
+			minCatchedTime = -1;
 			ReportAchievement(aCatchedTimeLTThree);
-			// 0 blocks all later reports because no time is below zero. LoadProfile reads a saved
-			// 0 as 999, though.
-			minCatchedTime = 0;
 		}
 	}
 	

@@ -35,9 +35,8 @@ public class ComicController : MonoBehaviour
 	
 	private void GetComicElements(string cityName)
 	{
-		// Find returns null when no child has that name, so calling gameObject on it throws before
-		// the null check.
-		GameObject comic = transform.GetChild(0).GetChild(0).Find(cityName).gameObject;
+		// Find returns null when no child has that name, and the comic then has no pages.
+		Transform comic = transform.GetChild(0).GetChild(0).Find(cityName);
 		if(comic != null)
 		{
 			for(int i = 0; i < comic.transform.childCount; i++)
@@ -128,12 +127,15 @@ public class ComicController : MonoBehaviour
 		yield return null;
 		
 		// backgroundIdx already points one past the last page, so the page to slide out is the
-		// previous one.
+		// previous one; a comic without pages has none.
+		if(backgroundIdx > 0)
+		{
 		comicElements[backgroundIdx-1].from = new Vector3(0,0,0);
 		comicElements[backgroundIdx-1].to = new Vector3(-900,0,0);
         comicElements[backgroundIdx - 1].enabled = true;	
 		comicElements[backgroundIdx-1].Reset();				
 		comicElements[backgroundIdx-1].Play(true);
+		}
 		
 		
 		yield return new WaitForSeconds(0.5f);

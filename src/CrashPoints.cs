@@ -64,8 +64,8 @@ public class CrashPoints : MonoBehaviour
 
             particleSystem.emissionRate += 10 * Time.deltaTime;
         }
-        // Joystick button 0 collects at any time, even when not pickable.
-        if (Input.GetKey(KeyCode.Joystick1Button0))
+        // Joystick button 0 collects the gem while it is pickable, once.
+        if (pickable && Input.GetKey(KeyCode.Joystick1Button0))
         {
             pointsPickedUp();
         }

@@ -121,11 +121,12 @@ public class CrossTrigger : MonoBehaviour
 		
 		CarPath p = c.carPath;
 		int curInd = p.cars.IndexOf(c);
+		carsCounter = 0;
 		for (int i = curInd+1; i < p.cars.Count; i++)
 		{
 			float dist = Vector3.Distance(p.cars[curInd].transform.position, p.cars[i].transform.position);
-			// carsCounter is never reset, so each car that matches widens the reach for the next
-			// call by 4 units: 4, then 8, 12 and so on.
+			// Each car that matches widens the reach for the next car of this call by 4 units: 4,
+			// then 8, 12 and so on.
 			if(dist < 4f * (carsCounter+1))
 			{
 				carsCounter++;

@@ -197,11 +197,11 @@ public class DrugSmuglerrs : BoatController
     }
 
     /// <summary>
-    /// It exits early on a PoliceTrigger, and HeliController calls it with pt.collider.
+    /// HeliController calls it with pt.collider; it exits early on any collider without a PoliceTrigger.
     /// </summary>
     public void _OnTriggerExit(Collider other)
     {
-        if (collider.gameObject.GetComponent<PoliceTrigger>() != null)
+        if (other.gameObject.GetComponent<PoliceTrigger>() == null)
             return;
 
         // The base cruise speed is 30 with a DrunkBoatController attached and 15 otherwise.

@@ -167,11 +167,12 @@ public class HeliCamera : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts a 0.8 s slow-motion zoom. Calling it again before the timer runs out stacks the
-    /// deltas, while the end only reverses them once.
+    /// Starts a 0.8 s slow-motion zoom. Calling it again before the timer runs out only restarts
+    /// the timer, as the end reverses the deltas once.
     /// </summary>
     public void setTempHeight(float newHeight, Transform t)
     {
+        if (timerActive) { timer = 0.8f; return; }
         Time.timeScale = 0.9f;
         heightDamping += 2.5f;
         rotationDamping -= 2.0f;

@@ -82,9 +82,8 @@ public class Joystick : MonoBehaviour
 	/// </summary>
 	private void adjustTouchZone()
 	{
-		// Screen.width / Screen.height is integer division, so a 1136x640 screen gives 1, not
-		// 1.775, before the base value is added.
-		float aspectRatio = SiSProperties.Instance.joyScreenBaseValue + Screen.width / Screen.height;
+		// The screen's aspect ratio, e.g. 1.775 for 1136x640, is added to the base value.
+		float aspectRatio = SiSProperties.Instance.joyScreenBaseValue + (float)Screen.width / Screen.height;
 		touchZone.width = Screen.width / aspectRatio;
 		touchZone.height = Screen.height / aspectRatio;
 		touchZone.x = 0;
@@ -172,10 +171,10 @@ public class Joystick : MonoBehaviour
 					input.x = 0;
 				} else if (input.x > 0) {
 					// Removes the dead zone and rescales. Example: 0.6 with dead zone 0.2 gives
-					// (0.4)*1.2 = 0.48; full deflection gives 0.96, not 1.
-					input.x = (input.x-deadZone.x)*(1f+deadZone.x);
+					// (0.4)/0.8 = 0.5; full deflection gives 1.
+					input.x = (input.x-deadZone.x)/(1f-deadZone.x);
 				} else {
-					input.x = (input.x+deadZone.x)*(1f+deadZone.x);
+					input.x = (input.x+deadZone.x)/(1f-deadZone.x);
 				}
 			}
 			if (useYAxis) {
@@ -183,9 +182,9 @@ public class Joystick : MonoBehaviour
 				if (Mathf.Abs(input.y) < deadZone.y) {
 					input.y = 0;
 				} else if (input.y > 0) {
-					input.y = (input.y-deadZone.y)*(1f+deadZone.y);
+					input.y = (input.y-deadZone.y)/(1f-deadZone.y);
 				} else {
-					input.y = (input.y+deadZone.y)*(1f+deadZone.y);
+					input.y = (input.y+deadZone.y)/(1f-deadZone.y);
 				}
 			}
 		}

@@ -95,8 +95,8 @@ public class Knob : MonoBehaviour {
 			}
 		}
 		else {
-			// Mirror of the branch above for counter-clockwise turning.
-			if (knob.value < lastVal || knob.value + (1-lastVal) < 0.1f) {
+			// Mirror of the branch above for counter-clockwise turning: last 0.02 to now 0.95 wraps.
+			if (knob.value < lastVal || lastVal + (1-knob.value) < 0.1f) {
 				summary += Time.deltaTime*speed;
 				if (!this.audio.isPlaying) {
 					this.audio.Play();

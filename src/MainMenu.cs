@@ -266,6 +266,8 @@ public class MainMenu : MonoBehaviour {
     {
         backInput = true;
         yield return new WaitForSeconds(1.0f);
+		while(Input.GetKey(KeyCode.Escape))
+			yield return null;
         backInput = false;
     }
 	

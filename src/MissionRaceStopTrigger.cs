@@ -36,8 +36,10 @@ public class MissionRaceStopTrigger: MonoBehaviour
 		{
 			pt.missionEnd(1.0f);
 		}
+		else
+			return;
 		
-		// The trigger is disabled after any qualifying entry, even one by neither party.
+		// The trigger is disabled once the player or the police car has resolved the race.
 		collider.enabled = false;
 	}
 

@@ -16,10 +16,9 @@ public class PauseController : MonoBehaviour
     {
         for (int i = 0; i < topElements.Count; i ++)
         {
-            // Stops at the first element that already has a TweenAlpha and does not check the
-            // later ones.
+            // An element that already has a TweenAlpha keeps it; the later ones are still checked.
             if (topElements [i].GetComponent<TweenAlpha>() != null)
-                break;
+                continue;
 
             TweenAlpha t = (TweenAlpha)topElements [i].AddComponent("TweenAlpha");
             t.duration = 0.5f;

@@ -173,6 +173,7 @@ public class PoliceCarController_Mission : CarController
 				} 
 				else 
 				{
+					nextStreetNode = goal.gameObject;
 					targetPoint = goal.gameObject.transform.position;
 				}
 				bReachedNode = false;
@@ -184,7 +185,7 @@ public class PoliceCarController_Mission : CarController
 			{
 				tryToAvoid = false;
 				targetPoint = nextStreetNode.transform.position;
-				if(Vector3.Angle(targetPoint, phys.transform.position) != 0)
+				if(targetPoint != phys.transform.position)
 				{
 				Quaternion quaternion = Quaternion.LookRotation(targetPoint - phys.transform.position, Vector3.up);
 				phys.rotation = Quaternion.Slerp(base.transform.rotation, quaternion, Time.deltaTime * vect.z * multi);

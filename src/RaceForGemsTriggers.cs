@@ -37,12 +37,12 @@ public class RaceForGemsTriggers : MonoBehaviour
 
         if (Vector3.Distance(other.transform.position, transform.position) < 5.0f)
         {
-            Instantiate(Resources.Load("bonus_particle"), transform.position, transform.rotation);
+            Object effect = Instantiate(Resources.Load("bonus_particle"), transform.position, transform.rotation);
 
             ((SphereCollider)GetComponent("SphereCollider")).enabled = false;
             renderer.enabled = false;
 
-            ((RaceForGems)transform.parent.gameObject.GetComponent("RaceForGems")).Report(this, gameObject);
+            ((RaceForGems)transform.parent.gameObject.GetComponent("RaceForGems")).Report(this, effect);
         }
     }
 }

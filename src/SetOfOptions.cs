@@ -206,7 +206,7 @@ public class SetOfOptions : MonoBehaviour
         {
             next_xp = 90000;
         }
-        else if (xp >= 90000 && xp <= 100000)
+        else if (xp >= 90000)
         {
             next_xp = 100000;
         }

@@ -191,7 +191,7 @@ public class SharkController : DrugSmuglerrs
 	/// </summary>
 	public void _OnTriggerExit(Collider other)
 	{	
-        if (collider.gameObject.GetComponent<PoliceTrigger>() != null)
+        if (other.gameObject.GetComponent<PoliceTrigger>() == null)
         {
             return;
         }

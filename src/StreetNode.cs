@@ -85,8 +85,8 @@ public class StreetNode : MonoBehaviour, IPathNode
 	{
 		tag = "StreetNode";
 		// Each node adds itself to its neighbours' lists here, so a neighbour whose Start runs
-		// later replaces its list and drops links added to it earlier.
-		connections = new List<StreetNode>();
+		// later keeps the links already added to its list.
+		if (connections == null) connections = new List<StreetNode>();
 	
 		foreach (GameObject obj in neighboursObj)
 		{

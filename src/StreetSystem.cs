@@ -559,9 +559,8 @@ public class StreetSystem: MonoBehaviour{
 				vanCtrl.prevStreetNode = vanCtrl.nextStreetNode = VanStartPos;
 			}
 			
-			// The van is always placed at VanStartPos, even when vanID 1 sets its nodes to
-			// VanStartPos2.
-			newTaxiCarObj.transform.position = VanStartPos.transform.position;
+			// The van is placed at the start node chosen above.
+			newTaxiCarObj.transform.position = vanCtrl.nextStreetNode.transform.position;
 		}
 		
 	
@@ -924,7 +923,7 @@ public class StreetSystem: MonoBehaviour{
 		int hornSoundIndex = UnityEngine.Random.Range(0, hornSND.Count);
 		
 		if(nets[startNetIdx].nodes[startPosIdx] != null){
-			while( (nets[startNetIdx].nodes[startPosIdx].gameObject.renderer.isVisible && nets[startNetIdx].name=="PizzaBoy")
+			while( nets[startNetIdx].nodes[startPosIdx].gameObject.renderer.isVisible || nets[startNetIdx].name=="PizzaBoy"
 				  || nets[startNetIdx].nodes[startPosIdx].gameObject.tag == "bridge"){
 				startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 				startPosIdx = UnityEngine.Random.Range(0, nets[startNetIdx].nodes.Count);
@@ -1000,7 +999,7 @@ public class StreetSystem: MonoBehaviour{
 				// -1, so its bulk traffic may start on bridges or in view. The no-argument
 				// overload passes 0, so it applies the check.
 				if(path != -1 && nets[startNetIdx].nodes[startPosIdx]!=null){
-					while( (nets[startNetIdx].nodes[startPosIdx].gameObject.renderer.isVisible && nets[startNetIdx].name=="PizzaBoy")
+					while( nets[startNetIdx].nodes[startPosIdx].gameObject.renderer.isVisible || nets[startNetIdx].name=="PizzaBoy"
 						  || nets[startNetIdx].nodes[startPosIdx].gameObject.tag == "bridge"){
 						startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 						startPosIdx = UnityEngine.Random.Range(0, nets[startNetIdx].nodes.Count);

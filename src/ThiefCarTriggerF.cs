@@ -24,10 +24,12 @@ public class ThiefCarTriggerF : MonoBehaviour
 	
 	}
 	/// <summary>
-	/// Any collider leaving clears avoidance, even one that is not a car.
+	/// A car leaving clears avoidance.
 	/// </summary>
 	void OnTriggerExit(Collider other)
 	{
+		if (other.gameObject.GetComponent("CarController") == null)
+			return;
 		if (me != null)
 			me.tryToAvoid = false;
 		isInTrigger = false;

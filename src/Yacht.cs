@@ -90,13 +90,13 @@ public class Yacht : MonoBehaviour
     }
 
     /// <summary>
-    /// Called by HeliController when the light loses range. It returns early when passed a
-    /// PoliceTrigger collider, and HeliController passes exactly that.
+    /// Called by HeliController with the PoliceTrigger collider when the light loses range. It
+    /// returns early for any other collider.
     /// </summary>
     public void _OnTriggerExit(Collider other)
     {
 
-        if (other.gameObject.GetComponent<PoliceTrigger>() != null)
+        if (other.gameObject.GetComponent<PoliceTrigger>() == null)
             return;
 
         isInTrigger = false;

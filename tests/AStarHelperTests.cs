@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Engine")]
 public class AStarHelperTests
 {
-	// a-b-c along x (20), a-d-e-c around (40); f has no links.
+	// a-b-c along x (20), a-d-e-c around (40), e-c listed by c alone; f has no links.
 	static Dictionary<string, StreetNode> BuildNet()
 	{
 		GameObject net = new GameObject("TestNet");
@@ -27,7 +27,7 @@ public class AStarHelperTests
 			gos[names[i]] = go;
 		}
 		string[][] links = { new[] { "b", "d" }, new[] { "a", "c" }, new[] { "b", "e" },
-			new[] { "a", "e" }, new[] { "d", "c" }, new string[0] };
+			new[] { "a", "e" }, new[] { "d" }, new string[0] };
 		for (int i = 0; i < names.Length; i++)
 			gos[names[i]].GetComponent<StreetNode>().neighboursObj = System.Array.ConvertAll(links[i], n => gos[n]);
 		Engine.Frame(1f / 60f);
@@ -45,6 +45,8 @@ public class AStarHelperTests
 		List<StreetNode> path = AStarHelper.Calculate(n["a"], n["c"]);
 		Assert.Equal(new[] { "a", "b", "c" }, path.ConvertAll(p => p.name));
 		Assert.Equal(new object[] { n["b"].gameObject, n["e"].gameObject }, n["c"].neighbours.ToArray());
+		// c, started before e, links back from e as well.
+		Assert.Equal(new[] { "e", "c" }, AStarHelper.Calculate(n["e"], n["c"]).ConvertAll(p => p.name));
 	}
 
 	[Fact]

@@ -96,6 +96,18 @@ public class BoatMissionTests
 	}
 
 	[Fact]
+	public void TheYachtsPointerComesBackWhenTheLightLetsGo()
+	{
+		using var t = Mission("maiami_01", 5);
+		var yacht = C<Yacht>("Yacht(Clone)");
+		Light(t, yacht);
+		Assert.True(yacht.isInTrigger && !Go("Yacht(Clone)/ptr").renderer.enabled);
+		Escape(t, yacht);
+		Assert.True(!yacht.isInTrigger && Go("Yacht(Clone)/ptr").renderer.enabled);
+		Clean(t);
+	}
+
+	[Fact]
 	public void ARamCountsOnlyInTheLightAndPlaysTheSlowMotionCrash()
 	{
 		using var t = Mission("LA_01", 0);

@@ -130,9 +130,9 @@ public class CityRoundTests
 	}
 
 	[Theory]
-	[InlineData(1, 245, 162, 0f, 0f)]
-	[InlineData(1, 400, 300, 0.96f, 0.99f)]
-	[InlineData(2, 740, 180, 0.36f, 0.44f)]
+	[InlineData(1, 197, 130, 0f, 0f)]
+	[InlineData(1, 245, 175, 1f, 1f)]
+	[InlineData(2, 788, 148, 0.375f, 0.444f)]
 	[InlineData(2, 100, 300, 0f, 0f)]
 	public void JoysticksHaveADeadZoneAndClamp(int scheme, int x, int y, float h, float v)
 	{
@@ -173,6 +173,12 @@ public class CityRoundTests
 		t.Run("tilt 0.9 0.5 -0.6", "wait 1.5");
 		float reach = Vector3.Distance(Go("Blob Light Projector").transform.position, Pt.transform.position);
 		Assert.InRange(reach, 29f, C<HeliController>("Helicopter").lightRange + 0.01f);
+		// Two catches in quick succession dip the camera once and put it back as it was.
+		float damping = cam.heightDamping, height = cam.height;
+		cam.setTempHeight(-3, look);
+		cam.setTempHeight(-3, look);
+		t.Run("wait 1.5");
+		Assert.True(cam.heightDamping == damping && cam.height == height);
 		Clean(t);
 	}
 

@@ -167,6 +167,8 @@ public class ObjectiveMissionTests
 			Won(t);
 			return;
 		}
+		// A car of the traffic crossing the line first decides nothing.
+		GameObject.FindGameObjectsWithTag("civilCars").First(c => c.collider.enabled).transform.position = Go("RaceFinish").transform.position;
 		t.Run("wait 20");
 		Assert.True(Shown("fail"));
 	}

@@ -122,6 +122,7 @@ public class PatrolTests
 		Assert.Equal(Pt.multiplier, Pt.gems);
 		t.Run("key joystick1button0", "wait 3");
 		Assert.Equal(Pt.multiplier, Pt.gems);
+		Assert.Single(t.Lines, l => l.Contains("clip=02_collect_coins_sound_01"));
 		Clean(t);
 	}
 
@@ -236,6 +237,8 @@ public class PatrolTests
 			t.Run("level LA_01", "wait 0.2");
 			reach(Achievements.Instance);
 			Achievements.Instance.updateThievesCatchedProgression(1);
+			Achievements.Instance.updateWavesProgression(16);
+			Achievements.Instance.updateCatchedTimeProgression(2f);
 			Assert.False(t.Printed("call=unlockAchievement"));
 		}
 	}
