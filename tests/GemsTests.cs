@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The gem race as a player runs it from the menu's gems screen through the host's city (issue 10).
+// The gem race as a player runs it from the menu's gems screen through the host's city.
 public class GemsTests
 {
 	static string Text(string label) { return Go(label).GetComponent<UILabel>().text; }

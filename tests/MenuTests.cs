@@ -8,7 +8,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The front end as a player uses it, through the host's "menu" scene (issue 3).
+// The front end as a player uses it, through the host's "menu" scene.
 public class MenuTests
 {
 	// A new run of the program with these saved values ("i\tKey\t1" lines). The host runs in this one process,
