@@ -203,8 +203,8 @@ public class EnemiesController : CarController
                     List<Component> carMeshChilds = new List<Component>(carMesh.GetComponentsInChildren(typeof(Transform)));
                     if (carMeshChilds.Count > 0)
                     {
-                        List<Transform> aa = carMeshChilds.ConvertAll<Transform>(c => (Transform)c);
-                        foreach (Transform t in aa)
+                        List<Transform> carMeshTransforms = carMeshChilds.ConvertAll<Transform>(c => (Transform)c);
+                        foreach (Transform t in carMeshTransforms)
                         {
                             if (t.gameObject.name == "thief_car_red")
                             {
@@ -248,7 +248,7 @@ public class EnemiesController : CarController
                 bReachedNode = false;
             }
 
-            if (Vector3.Distance(nextStreetNode.transform.position, ((Rigidbody)phys).transform.position) < 2.0f)
+            if (Vector3.Distance(nextStreetNode.transform.position, phys.transform.position) < 2.0f)
             {
                 bReachedNode = true;
                 // The car returns early on arrival, so the brake check at the end of Update is
@@ -259,13 +259,13 @@ public class EnemiesController : CarController
             {
 
                 // An avoid manoeuvre is dropped once the car is within 6 units of the target node.
-                if (!tryToAvoid || Vector3.Distance(nextStreetNode.transform.position, ((Rigidbody)phys).transform.position) < 6.0f)
+                if (!tryToAvoid || Vector3.Distance(nextStreetNode.transform.position, phys.transform.position) < 6.0f)
                 {
                     tryToAvoid = false;
-                    Vector3 target = (Vector3)nextStreetNode.transform.position;
-                    if (Vector3.Angle(target, ((Rigidbody)phys).transform.position) != 0)
+                    Vector3 target = nextStreetNode.transform.position;
+                    if (Vector3.Angle(target, phys.transform.position) != 0)
                     {
-                        Quaternion targetRot = Quaternion.LookRotation(target - ((Rigidbody)phys).transform.position, Vector3.up);
+                        Quaternion targetRot = Quaternion.LookRotation(target - phys.transform.position, Vector3.up);
                         // Above the angle threshold the car uses the off-screen acceleration and
                         // velocity as its turning speed.
                         if (Quaternion.Angle(transform.rotation, targetRot) > angle)
@@ -294,7 +294,7 @@ public class EnemiesController : CarController
                         tryToAvoid = false;
 
                     }
-                    Vector3 target = (Vector3)transform.position;
+                    Vector3 target = transform.position;
                     if (Vector3.Distance(gameObject.transform.position, nextStreetNode.transform.position) > 7.5f)
                     {
                         // While avoiding and more than 7.5 units from the node, the car steers
@@ -309,7 +309,7 @@ public class EnemiesController : CarController
                         target = nextStreetNode.transform.position;
                         tryToAvoid = false;
                     }
-                    Quaternion targetRot = Quaternion.LookRotation(target - ((Rigidbody)phys).transform.position, Vector3.up);
+                    Quaternion targetRot = Quaternion.LookRotation(target - phys.transform.position, Vector3.up);
                     phys.rotation = Quaternion.Slerp(transform.rotation, targetRot, Time.deltaTime * vect.z * multi * 0.05f);
 
                     phys.velocity = (phys.rotation * vect);
@@ -344,7 +344,7 @@ public class EnemiesController : CarController
 				bReachedNode = true;
 			}
 			
-			Vector3 target = (Vector3)nextStreetNode.transform.position;
+			Vector3 target = nextStreetNode.transform.position;
 			Quaternion targetRot = Quaternion.LookRotation(target - transform.position, Vector3.up);
 			phys.rotation = Quaternion.Lerp(transform.rotation, targetRot, Time.deltaTime * vect.z * multi);
 			
