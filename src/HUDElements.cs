@@ -338,7 +338,7 @@ public class HUDElements : MonoBehaviour
     public void SetPoints(int pts)
     {
         if(SetOfOptions.Instance.bonusMode == false)
-            points.text = pointsText + pts.ToString("00000000,0", (System.IFormatProvider)SetOfOptions.Instance.scoreFormat);
+            points.text = pointsText + pts.ToString("00000000,0", SetOfOptions.Instance.scoreFormat);
     }
 
     public void SetRecord(string record)
