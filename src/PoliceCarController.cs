@@ -25,7 +25,7 @@ public class PoliceCarController : CarController
     public float volume;
     public float lastTimeVisible;
     public float lastTimeWasClose;
-    private GameObject gopt;
+    private GameObject policeTriggerObject;
 
     #region Sound
     /// <summary>
@@ -57,7 +57,7 @@ public class PoliceCarController : CarController
     {
         policeTrigger = PoliceTrigger.Instance;
 
-        gopt = PoliceTrigger.Instance.gameObject;
+        policeTriggerObject = PoliceTrigger.Instance.gameObject;
         multi = SiSProperties.Instance.policeCarTurnMultiplier;
         // The Rigidbody is added at runtime, so the prefab must not already have one, or
         // AddComponent returns null and the lookup below returns the prefab's body.
@@ -344,8 +344,8 @@ public class PoliceCarController : CarController
 
     void OnBecameInvisible()
     {
-        // gopt is set only in Start, so a visibility change that arrives before Start is ignored.
-        if (gopt == null)
+        // policeTriggerObject is set only in Start, so a visibility change that arrives before Start is ignored.
+        if (policeTriggerObject == null)
         {
             return;
         }
@@ -481,12 +481,12 @@ public class PoliceCarController : CarController
                     policeTrigger.worldTime += 2;
                     policeTrigger.thievesCatchedNum++;
                     var objText = GameObject.Find("RecordValue").GetComponent("GUIText") as GUIText;
-                    string numMSeconds = policeTrigger.thievesCatchedNum.ToString();
+                    string catchedText = policeTrigger.thievesCatchedNum.ToString();
                     if (policeTrigger.thievesCatchedNum < 10)
                     {
-                        numMSeconds = "0" + policeTrigger.thievesCatchedNum;
+                        catchedText = "0" + policeTrigger.thievesCatchedNum;
                     }
-                    objText.text = numMSeconds;
+                    objText.text = catchedText;
                     policeTrigger.level += 0.2f;
                     ss_.spawnThieves(1, policeTrigger.level, "thievesCars");
                     return;
@@ -610,9 +610,9 @@ public class PoliceCarController : CarController
                             if (policeTrigger.thievesCounter == 1)
                             {
 
-                                GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
-                                Obj.transform.parent = thiefObject.transform;
-                                ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                GameObject dustObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
+                                dustObj.transform.parent = thiefObject.transform;
+                                ParticleSystem p = (ParticleSystem)dustObj.GetComponent("ParticleSystem");
                                 // Halving the lifetime makes the first hit leave only light smoke;
                                 // the second hit doubles both emission and lifetime on the
                                 // existing effect.
@@ -620,13 +620,13 @@ public class PoliceCarController : CarController
                             }
                             else if (policeTrigger.thievesCounter == 2)
                             {
-                                ParticleSystem obj = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
-                                obj.emissionRate *= 2;
-                                obj.startLifetime *= 2;
+                                ParticleSystem dust = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
+                                dust.emissionRate *= 2;
+                                dust.startLifetime *= 2;
                             }
 
-                            GameObject obj2 = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
-                            ParticleSystem fire = (ParticleSystem)obj2.GetComponent("ParticleSystem");
+                            GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
+                            ParticleSystem fire = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                             fire.startSize *= 10;
 
                             policeTrigger.missionComplete(6, 0.3f);
@@ -636,9 +636,9 @@ public class PoliceCarController : CarController
                         {
                             if (thiefCtrl != null)
                             {
-                                GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
-                                Obj.transform.parent = thiefCtrl.transform;
-                                ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
+                                fireObj.transform.parent = thiefCtrl.transform;
+                                ParticleSystem p = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                                 p.startSize *= 12.5f;
                             }
                             policeTrigger.missionComplete(6, 1.5f);
@@ -662,14 +662,14 @@ public class PoliceCarController : CarController
                                 // Assumes the hit suspect carries a VanWithBombController; without
                                 // one, vw is null and the next line throws.
                                 VanWithBombController vw = (VanWithBombController)collision.gameObject.GetComponent("VanWithBombController");
-                                GameObject newVan = (GameObject)((StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem")).spawnThiefWithCarModel("van", 0, "missionObj", "VanWithBombController", vw.limo.gameObject, policeTrigger.snipersCounter);
+                                GameObject newVan = ((StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem")).spawnThiefWithCarModel("van", 0, "missionObj", "VanWithBombController", vw.limo.gameObject, policeTrigger.snipersCounter);
                                 policeTrigger.missionObjects.Add(newVan);
 
                                 GameObject pointAtSuspect = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/MissionPointer"), newVan.transform.position, new Quaternion());
                                 pointAtSuspect.transform.parent = newVan.transform;
-                                Vector3 temp = pointAtSuspect.transform.localPosition;
-                                temp.y = 4;
-                                pointAtSuspect.transform.localPosition = temp;
+                                Vector3 pointerPos = pointAtSuspect.transform.localPosition;
+                                pointerPos.y = 4;
+                                pointAtSuspect.transform.localPosition = pointerPos;
                                 policeTrigger.missionObjects.Add(pointAtSuspect);
                             }
 
@@ -679,21 +679,21 @@ public class PoliceCarController : CarController
                             if (policeTrigger.thievesCounter == 1)
                             {
 
-                                GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
-                                Obj.transform.parent = thiefObject.transform;
-                                ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                GameObject dustObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
+                                dustObj.transform.parent = thiefObject.transform;
+                                ParticleSystem p = (ParticleSystem)dustObj.GetComponent("ParticleSystem");
                                 p.startLifetime = p.startLifetime / 2;
                             }
                             else if (policeTrigger.thievesCounter == 2)
                             {
-                                ParticleSystem obj = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
-                                obj.emissionRate *= 2;
-                                obj.startLifetime *= 2;
+                                ParticleSystem dust = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
+                                dust.emissionRate *= 2;
+                                dust.startLifetime *= 2;
                             }
                             if (policeTrigger.thievesCounter < 3)
                             {
-                                GameObject obj2 = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
-                                ParticleSystem fire = (ParticleSystem)obj2.GetComponent("ParticleSystem");
+                                GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
+                                ParticleSystem fire = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                                 fire.startSize *= 10;
 
                                 policeTrigger.missionComplete(10, 0.3f);
@@ -707,9 +707,9 @@ public class PoliceCarController : CarController
                             {
                                 if (thiefCtrl != null)
                                 {
-                                    GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
-                                    Obj.transform.parent = thiefCtrl.transform;
-                                    ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                    GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
+                                    fireObj.transform.parent = thiefCtrl.transform;
+                                    ParticleSystem p = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                                     p.startSize *= 12.5f;
                                 }
                                 policeTrigger.missionComplete(10, 1.5f);
@@ -729,14 +729,14 @@ public class PoliceCarController : CarController
                             else
                             {
                                 VanWithBombController vw = (VanWithBombController)collision.gameObject.GetComponent("VanWithBombController");
-                                GameObject newVan = (GameObject)((StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem")).spawnThiefWithCarModel("van", 0, "missionObj", "VanWithBombController", vw.limo.gameObject, policeTrigger.snipersCounter);
+                                GameObject newVan = ((StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem")).spawnThiefWithCarModel("van", 0, "missionObj", "VanWithBombController", vw.limo.gameObject, policeTrigger.snipersCounter);
                                 policeTrigger.missionObjects.Add(newVan);
 
                                 GameObject pointAtSuspect = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/MissionPointer"), newVan.transform.position, new Quaternion());
                                 pointAtSuspect.transform.parent = newVan.transform;
-                                Vector3 temp = pointAtSuspect.transform.localPosition;
-                                temp.y = 4;
-                                pointAtSuspect.transform.localPosition = temp;
+                                Vector3 pointerPos = pointAtSuspect.transform.localPosition;
+                                pointerPos.y = 4;
+                                pointAtSuspect.transform.localPosition = pointerPos;
                                 policeTrigger.missionObjects.Add(pointAtSuspect);
                             }
 
@@ -745,19 +745,19 @@ public class PoliceCarController : CarController
                         {
                             if (policeTrigger.thievesCounter == 1)
                             {
-                                GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
-                                Obj.transform.parent = thiefObject.transform;
-                                ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                GameObject dustObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Dust"), thiefObject.transform.position, new Quaternion());
+                                dustObj.transform.parent = thiefObject.transform;
+                                ParticleSystem p = (ParticleSystem)dustObj.GetComponent("ParticleSystem");
                                 p.startLifetime = p.startLifetime / 2;
                             }
                             else if (policeTrigger.thievesCounter == 2)
                             {
-                                ParticleSystem obj = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
-                                obj.emissionRate *= 2;
-                                obj.startLifetime *= 2;
+                                ParticleSystem dust = (ParticleSystem)thiefObject.GetComponentInChildren(typeof(ParticleSystem));
+                                dust.emissionRate *= 2;
+                                dust.startLifetime *= 2;
                             }
-                            GameObject obj2 = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
-                            ParticleSystem fire = (ParticleSystem)obj2.GetComponent("ParticleSystem");
+                            GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), collision.contacts[0].point, new Quaternion());
+                            ParticleSystem fire = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                             fire.startSize *= 10;
 
                             policeTrigger.missionComplete(5, 0.3f);
@@ -767,9 +767,9 @@ public class PoliceCarController : CarController
                         {
                             if (thiefCtrl != null)
                             {
-                                GameObject Obj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
-                                Obj.transform.parent = thiefCtrl.transform;
-                                ParticleSystem p = (ParticleSystem)Obj.GetComponent("ParticleSystem");
+                                GameObject fireObj = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Tony/Fire"), thiefCtrl.transform.position, new Quaternion());
+                                fireObj.transform.parent = thiefCtrl.transform;
+                                ParticleSystem p = (ParticleSystem)fireObj.GetComponent("ParticleSystem");
                                 p.startSize *= 12.5f;
                             }
                             policeTrigger.missionComplete(5, 1.5f);
