@@ -52,17 +52,17 @@ public class StreetSystem: MonoBehaviour{
 		var _nets = new List<Component>(GetComponentsInChildren(typeof(StreetsNet)));
 		nets = _nets.ConvertAll<StreetsNet>( c => (StreetsNet) c );
 		
-		var _engineSND = new List<Component>(GameObject.Find("CarEngine").GetComponentsInChildren(typeof(AudioSource)));
-		engineSND = _engineSND.ConvertAll<AudioSource>( c => (AudioSource) c );
+		var _sounds = new List<Component>(GameObject.Find("CarEngine").GetComponentsInChildren(typeof(AudioSource)));
+		engineSND = _sounds.ConvertAll<AudioSource>( c => (AudioSource) c );
 		
-		_engineSND = new List<Component>(GameObject.Find("PoliceSiren").GetComponentsInChildren(typeof(AudioSource)));
-		sirenSND = _engineSND.ConvertAll<AudioSource>( c => (AudioSource) c );
+		_sounds = new List<Component>(GameObject.Find("PoliceSiren").GetComponentsInChildren(typeof(AudioSource)));
+		sirenSND = _sounds.ConvertAll<AudioSource>( c => (AudioSource) c );
 		
-		_engineSND = new List<Component>(GameObject.Find("CarHorn").GetComponentsInChildren(typeof(AudioSource)));
-		hornSND = _engineSND.ConvertAll<AudioSource>( c => (AudioSource) c );
+		_sounds = new List<Component>(GameObject.Find("CarHorn").GetComponentsInChildren(typeof(AudioSource)));
+		hornSND = _sounds.ConvertAll<AudioSource>( c => (AudioSource) c );
 		
-		_engineSND = new List<Component>(GameObject.Find("CarDrift").GetComponentsInChildren(typeof(AudioSource)));
-		driftSND = _engineSND.ConvertAll<AudioSource>( c => (AudioSource) c );
+		_sounds = new List<Component>(GameObject.Find("CarDrift").GetComponentsInChildren(typeof(AudioSource)));
+		driftSND = _sounds.ConvertAll<AudioSource>( c => (AudioSource) c );
 		
 		var _thieves = new List<Component>(GetComponentsInChildren(typeof(EnemiesController)));
 		thieves = _thieves.ConvertAll<EnemiesController>( c => (EnemiesController) c );
@@ -315,19 +315,19 @@ public class StreetSystem: MonoBehaviour{
 		
 		int netId = UnityEngine.Random.Range(0, nets.Count);
 		int nodeId = UnityEngine.Random.Range(0, nets[netId].nodes.Count);
-		int nodeId2 = UnityEngine.Random.Range(0, nets[netId].nodes[nodeId].neighbours.Count);
+		int neighbourId = UnityEngine.Random.Range(0, nets[netId].nodes[nodeId].neighbours.Count);
 		
 		// Keeps redrawing only while the drawn node is on screen and its path holds no cars. An
 		// off-screen node, or a path that already has at least one car, ends the loop at once.
 		// Each draw picks a random net, then a random node, then a random neighbour index into
 		// Paths.
-		while(nets[netId].nodes[nodeId].gameObject.renderer.isVisible && nets[netId].nodes[nodeId].Paths[nodeId2].cars.Count < 1){
+		while(nets[netId].nodes[nodeId].gameObject.renderer.isVisible && nets[netId].nodes[nodeId].Paths[neighbourId].cars.Count < 1){
 			netId = UnityEngine.Random.Range(0, nets.Count);
 			nodeId = UnityEngine.Random.Range(0, nets[netId].nodes.Count);
-			nodeId2 = UnityEngine.Random.Range(0, nets[netId].nodes[nodeId].neighbours.Count);
+			neighbourId = UnityEngine.Random.Range(0, nets[netId].nodes[nodeId].neighbours.Count);
 		}
 		
-		return nets[netId].nodes[nodeId].Paths[nodeId2];
+		return nets[netId].nodes[nodeId].Paths[neighbourId];
 	}
 	
 	/// <summary>
@@ -399,17 +399,17 @@ public class StreetSystem: MonoBehaviour{
 	
 	public GameObject spawnPizzaBoy(float speedStep, string _tag="thievesCars"){
 		
-		int sirenSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
+		int engineSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
 			
 		// The root object carries the controller, audio, collider and front trigger. The visible
 		// model is a child, with its MeshCollider removed so only the capsule collides.
-		GameObject newTaxiCarObj = new GameObject();
-		newTaxiCarObj.name = "dynamicThiefCar";
-		newTaxiCarObj.tag = _tag;
-		newTaxiCarObj.AddComponent("PizzaBoyController");
-		newTaxiCarObj.AddComponent("AudioSource");
-		CapsuleCollider cap = newTaxiCarObj.AddComponent<CapsuleCollider>();
-		newTaxiCarObj.AddComponent("MeshRenderer");
+		GameObject newThiefCarObj = new GameObject();
+		newThiefCarObj.name = "dynamicThiefCar";
+		newThiefCarObj.tag = _tag;
+		newThiefCarObj.AddComponent("PizzaBoyController");
+		newThiefCarObj.AddComponent("AudioSource");
+		CapsuleCollider cap = newThiefCarObj.AddComponent<CapsuleCollider>();
+		newThiefCarObj.AddComponent("MeshRenderer");
 		
 		cap.isTrigger = false;
 		cap.enabled = true;
@@ -419,15 +419,15 @@ public class StreetSystem: MonoBehaviour{
 		// height 4, raised 0.73.
 		cap.direction = 2;
 		cap.center = new Vector3(0f,0.73f,0f);
-		newTaxiCarObj.audio.clip = engineSND[sirenSoundIndex].clip;
-		newTaxiCarObj.audio.loop = true;
-		newTaxiCarObj.audio.maxDistance = 75;
-		newTaxiCarObj.audio.volume = 0.4f;
-		newTaxiCarObj.audio.rolloffMode = AudioRolloffMode.Linear;
-		newTaxiCarObj.audio.Play();
+		newThiefCarObj.audio.clip = engineSND[engineSoundIndex].clip;
+		newThiefCarObj.audio.loop = true;
+		newThiefCarObj.audio.maxDistance = 75;
+		newThiefCarObj.audio.volume = 0.4f;
+		newThiefCarObj.audio.rolloffMode = AudioRolloffMode.Linear;
+		newThiefCarObj.audio.Play();
 		
 		GameObject newTriggerF = new GameObject("ThiefCarTriggerF");
-		newTriggerF.transform.parent = newTaxiCarObj.transform;
+		newTriggerF.transform.parent = newThiefCarObj.transform;
 		// The front trigger is a 2 x 1 x 4 box placed 5 units ahead of the car's centre.
 		newTriggerF.transform.localPosition = new Vector3(0f,0.3f,5f);
 		newTriggerF.transform.localScale = new Vector3(2f,1f,4f);
@@ -437,30 +437,30 @@ public class StreetSystem: MonoBehaviour{
 		((BoxCollider)newTriggerF.GetComponent("BoxCollider")).isTrigger = true;
 		
 		GameObject carObj = (GameObject)Instantiate(Resources.Load("cars/pizza_boy"));
-		carObj.transform.parent = newTaxiCarObj.transform;
+		carObj.transform.parent = newThiefCarObj.transform;
 		carObj.transform.localPosition = new Vector3(0,0,0);
 		carObj.transform.Rotate(new Vector3(0,0,1),270);
 		Destroy((MeshCollider)carObj.GetComponent("MeshCollider"));
 		
-		EnemiesController tCtrl = (EnemiesController)newTaxiCarObj.GetComponent("EnemiesController");
+		EnemiesController tCtrl = (EnemiesController)newThiefCarObj.GetComponent("EnemiesController");
 		// The pizza boy starts at pizzaBoyStart, with both nodes set to it, rather than on a
 		// random node. The EnemiesController lookup expects PizzaBoyController to be found under
 		// that name.
 		tCtrl.prevStreetNode = pizzaBoyStart;
 		tCtrl.nextStreetNode = pizzaBoyStart;
-		newTaxiCarObj.transform.position = tCtrl.nextStreetNode.transform.position;
+		newThiefCarObj.transform.position = tCtrl.nextStreetNode.transform.position;
 		tCtrl.bReachedNode = true;
 		tCtrl.boostV = speedStep;
 		tCtrl.carMesh = carObj;
 		tCtrl.trigger = newTriggerF;
 		
-		return newTaxiCarObj;
+		return newThiefCarObj;
 		
 	}
 	
 	public GameObject spawnThiefWithCarModel(string carModel, float speedStep, string _tag="missionObj", string controller = "EnemiesController", GameObject o = null, int vanID = -1){
 		
-		int sirenSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
+		int engineSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
 		
 		int startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 		
@@ -486,7 +486,7 @@ public class StreetSystem: MonoBehaviour{
 		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).height = 4f;
 		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).direction = 2;
 		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).center = new Vector3(0f,0.73f,0f);
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).clip = engineSND[sirenSoundIndex].clip;
+		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).clip = engineSND[engineSoundIndex].clip;
 		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).loop = true;
 		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).maxDistance = 75;
 		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).volume = 0.4f;
@@ -584,7 +584,7 @@ public class StreetSystem: MonoBehaviour{
 	
 	public GameObject spawnThieves(int num, float speedStep, string _tag="thievesCars"){
 		
-		int sirenSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
+		int engineSoundIndex = UnityEngine.Random.Range(0, engineSND.Count);
 		
 		int startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 		
@@ -607,28 +607,28 @@ public class StreetSystem: MonoBehaviour{
 			pathIdx = UnityEngine.Random.Range(0, nets[startNetIdx].nodes[startPosIdx].neighbours.Count);
 		}
 		
-		GameObject newTaxiCarObj = new GameObject();
-		newTaxiCarObj.name = "dynamicThiefCar";
-		newTaxiCarObj.tag = _tag;
-		newTaxiCarObj.AddComponent("EnemiesController");
-		newTaxiCarObj.AddComponent("AudioSource");
-		newTaxiCarObj.AddComponent("CapsuleCollider");
-		newTaxiCarObj.AddComponent("MeshRenderer");
-		((Collider)newTaxiCarObj.GetComponent("Collider")).isTrigger = false;
-		((Collider)newTaxiCarObj.GetComponent("Collider")).enabled = true;
-		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).radius = 1f;
-		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).height = 4f;
-		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).direction = 2;
-		((CapsuleCollider)newTaxiCarObj.GetComponent("CapsuleCollider")).center = new Vector3(0f,0.73f,0f);
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).clip = engineSND[sirenSoundIndex].clip;
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).loop = true;
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).maxDistance = 75;
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).volume = 0.4f;
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).rolloffMode = AudioRolloffMode.Linear;
-		((AudioSource)newTaxiCarObj.GetComponent("AudioSource")).Play();
+		GameObject newThiefCarObj = new GameObject();
+		newThiefCarObj.name = "dynamicThiefCar";
+		newThiefCarObj.tag = _tag;
+		newThiefCarObj.AddComponent("EnemiesController");
+		newThiefCarObj.AddComponent("AudioSource");
+		newThiefCarObj.AddComponent("CapsuleCollider");
+		newThiefCarObj.AddComponent("MeshRenderer");
+		((Collider)newThiefCarObj.GetComponent("Collider")).isTrigger = false;
+		((Collider)newThiefCarObj.GetComponent("Collider")).enabled = true;
+		((CapsuleCollider)newThiefCarObj.GetComponent("CapsuleCollider")).radius = 1f;
+		((CapsuleCollider)newThiefCarObj.GetComponent("CapsuleCollider")).height = 4f;
+		((CapsuleCollider)newThiefCarObj.GetComponent("CapsuleCollider")).direction = 2;
+		((CapsuleCollider)newThiefCarObj.GetComponent("CapsuleCollider")).center = new Vector3(0f,0.73f,0f);
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).clip = engineSND[engineSoundIndex].clip;
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).loop = true;
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).maxDistance = 75;
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).volume = 0.4f;
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).rolloffMode = AudioRolloffMode.Linear;
+		((AudioSource)newThiefCarObj.GetComponent("AudioSource")).Play();
 		
 		GameObject newTriggerF = new GameObject("ThiefCarTriggerF");
-		newTriggerF.transform.parent = newTaxiCarObj.transform;
+		newTriggerF.transform.parent = newThiefCarObj.transform;
 		newTriggerF.transform.localPosition = new Vector3(0f,0.3f,5f);
 		newTriggerF.transform.localScale = new Vector3(2f,1f,4f);
 		newTriggerF.AddComponent("ThiefCarTriggerF");
@@ -647,16 +647,16 @@ public class StreetSystem: MonoBehaviour{
 	
 		
 		GameObject carObj = (GameObject)Instantiate(carModelO);
-		carObj.transform.parent = newTaxiCarObj.transform;
+		carObj.transform.parent = newThiefCarObj.transform;
 		carObj.transform.localPosition = new Vector3(0,0,0);
 		Destroy((MeshCollider)carObj.GetComponent("MeshCollider"));
 		
-		EnemiesController tCtrl = (EnemiesController)newTaxiCarObj.GetComponent("EnemiesController");
+		EnemiesController tCtrl = (EnemiesController)newThiefCarObj.GetComponent("EnemiesController");
 		tCtrl.prevStreetNode = nets[startNetIdx].nodes[startPosIdx].gameObject;
 		// The chained assignment overwrites the line above, so prev and next both end up as the
 		// chosen neighbour, which is also where the car is placed.
 		tCtrl.prevStreetNode = tCtrl.nextStreetNode = (GameObject)nets[startNetIdx].nodes[startPosIdx].neighbours[pathIdx];
-		newTaxiCarObj.transform.position = tCtrl.nextStreetNode.transform.position;
+		newThiefCarObj.transform.position = tCtrl.nextStreetNode.transform.position;
 		tCtrl.bReachedNode = true;
 		tCtrl.boostV = speedStep;
 		tCtrl.carMesh = carObj;
@@ -667,7 +667,7 @@ public class StreetSystem: MonoBehaviour{
 		if( PoliceTrigger.Instance.missionType == 0 )
 			thieves.Add(tCtrl); //mission_01
 		
-		return newTaxiCarObj;
+		return newThiefCarObj;
 		
 	}
 	
@@ -976,9 +976,9 @@ public class StreetSystem: MonoBehaviour{
 		
 	}
 	
-	public void spawnCivil(int num, int path){
+	public void spawnCivil(int count, int path){
 		
-			for(int k=0;k<num;k++){
+			for(int k=0;k<count;k++){
 				
 				int startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 				
@@ -1079,9 +1079,9 @@ public class StreetSystem: MonoBehaviour{
 			}
 	}
 	
-	IEnumerator spawnCivilCoroutine(int num, int path){
+	IEnumerator spawnCivilCoroutine(int count, int path){
 	
-		for(int k=0;k<num;k++){
+		for(int k=0;k<count;k++){
 			
 			int startNetIdx = UnityEngine.Random.Range(0, nets.Count);
 			
