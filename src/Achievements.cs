@@ -202,9 +202,9 @@ public class Achievements: MonoBehaviour {
 			wavesCompleted = wavesLvl4 - 1;//so player can continue till 15
 			ReportAchievement(aTenWaves);
 		} else if(currentWave >= wavesLvl4){
-			// Set to 100, which is higher than any wave threshold, so no
+			// Set to 100 (sumThievesCatchedMiami), which is higher than any wave threshold, so no
 			// wave achievement fires again.
-			wavesCompleted = 100;//so no other achievements are repeated
+			wavesCompleted = sumThievesCatchedMiami;//so no other achievements are repeated
 			ReportAchievement(aFifteenWaves);
 		}
 	}
