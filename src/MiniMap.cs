@@ -127,8 +127,7 @@ public class MiniMap : MonoBehaviour
 		}
 		// At least one object must carry radarCenterTag when Start runs, or indexing the empty
 		// array throws. If several carry it, only the first found is used.
-		GameObject[] array = GameObject.FindGameObjectsWithTag(radarCenterTag);
-		_centerObject = array[0];
+		_centerObject = GameObject.FindGameObjectsWithTag(radarCenterTag)[0];
 		// Zoom is scaled to a 640-pixel-high reference, so on a 1280-high screen a zoom of 0.6
 		// becomes 1.2.
 		radarZoom *= (float)Screen.height / 640f;
@@ -138,52 +137,44 @@ public class MiniMap : MonoBehaviour
 	{
 		if (radarType != RadarTypes.Transparent)
 		{
-			Rect position = new Rect(_radarCenter.x - (float)(_radarWidth / 2), _radarCenter.y - (float)(_radarHeight / 2), _radarWidth, _radarHeight);
-			GUI.DrawTexture(position, radarTexture);
+			Rect radarRect = new Rect(_radarCenter.x - (float)(_radarWidth / 2), _radarCenter.y - (float)(_radarHeight / 2), _radarWidth, _radarHeight);
+			GUI.DrawTexture(radarRect, radarTexture);
 		}
 		if (radarCenterActive)
 		{
-			Rect position2 = new Rect(_radarCenter.x - 3f, _radarCenter.y - 3f, 6f, 6f);
-			position2.width *= (float)Screen.height / 640f;
-			position2.height *= (float)Screen.height / 640f;
-			GUI.DrawTexture(position2, _radarCenterTexture);
+			Rect centerRect = new Rect(_radarCenter.x - 3f, _radarCenter.y - 3f, 6f, 6f);
+			centerRect.width *= (float)Screen.height / 640f;
+			centerRect.height *= (float)Screen.height / 640f;
+			GUI.DrawTexture(centerRect, _radarCenterTexture);
 		}
 		// The tagged objects are looked up again on every GUI event, so newly spawned or destroyed
 		// objects show up without any registration.
 		if (radarBlip1Active)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag(radarBlip1Tag);
-			GameObject[] array2 = array;
-			foreach (GameObject go in array2)
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(radarBlip1Tag))
 			{
 				drawBlip(go, _radarBlip1Texture);
 			}
 		}
 		if (radarBlip2Active)
 		{
-			GameObject[] array3 = GameObject.FindGameObjectsWithTag(radarBlip2Tag);
-			GameObject[] array2 = array3;
-			foreach (GameObject go2 in array2)
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(radarBlip2Tag))
 			{
-				drawBlip(go2, _radarBlip2Texture);
+				drawBlip(go, _radarBlip2Texture);
 			}
 		}
 		if (radarBlip3Active)
 		{
-			GameObject[] array4 = GameObject.FindGameObjectsWithTag(radarBlip3Tag);
-			GameObject[] array2 = array4;
-			foreach (GameObject go3 in array2)
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(radarBlip3Tag))
 			{
-				drawBlip(go3, _radarBlip3Texture);
+				drawBlip(go, _radarBlip3Texture);
 			}
 		}
 		if (radarBlip4Active)
 		{
-			GameObject[] array5 = GameObject.FindGameObjectsWithTag(radarBlip4Tag);
-			GameObject[] array2 = array5;
-			foreach (GameObject go4 in array2)
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(radarBlip4Tag))
 			{
-				drawBlip(go4, _radarBlip4Texture);
+				drawBlip(go, _radarBlip4Texture);
 			}
 		}
 		// Recomputing the position after drawing means a change in screen size or control scheme
@@ -196,52 +187,52 @@ public class MiniMap : MonoBehaviour
 		// Blips are skipped once the centre object has been destroyed.
 		if ((bool)_centerObject)
 		{
-			Vector3 position = _centerObject.transform.position;
-			Vector3 position2 = go.transform.position;
-			float num = Vector3.Distance(position, position2);
+			Vector3 centerPosition = _centerObject.transform.position;
+			Vector3 targetPosition = go.transform.position;
+			float distance = Vector3.Distance(centerPosition, targetPosition);
 			// Screen x is centre minus (centre.x - target.x), so targets with larger world x
 			// appear to the right. Targets with larger world z get a smaller GUI y, so they appear
 			// higher.
-			float num2 = position.x - position2.x;
-			float num3 = position.z - position2.z;
-			num2 *= radarZoom;
-			num3 *= radarZoom;
-			Rect position3;
+			float offsetX = centerPosition.x - targetPosition.x;
+			float offsetZ = centerPosition.z - targetPosition.z;
+			offsetX *= radarZoom;
+			offsetZ *= radarZoom;
+			Rect blipRect;
 			Vector2 pivotPoint;
-			float y;
+			float cameraYaw;
 			// The range check uses full 3D distance, but placement uses only x and z. With a width
 			// of 256 and a zoom of 0.6, anything farther than 127 / 0.6 ≈ 212 world units is
 			// pinned to the rim.
-			if (num <= (_radarWidth - 2) * 0.5 / radarZoom)
+			if (distance <= (_radarWidth - 2) * 0.5 / radarZoom)
 			{
-				position3 = new Rect(_radarCenter.x - num2 - 3f, _radarCenter.y + num3 - 3f, 6f, 6f);
-				position3.width *= (float)Screen.height / 640f;
-				position3.height *= (float)Screen.height / 640f;
+				blipRect = new Rect(_radarCenter.x - offsetX - 3f, _radarCenter.y + offsetZ - 3f, 6f, 6f);
+				blipRect.width *= (float)Screen.height / 640f;
+				blipRect.height *= (float)Screen.height / 640f;
 				pivotPoint = new Vector2(_radarCenter.x - 3f, _radarCenter.y);
-				y = Camera.main.transform.eulerAngles.y;
+				cameraYaw = Camera.main.transform.eulerAngles.y;
 			}
 			else
 			{
 				// Out-of-range targets are moved onto the rim along their direction from the
 				// centre object, so they still show which way they lie.
-				position2 -= position;
-				position2.Normalize();
-				position2 = position + position2 * ((float)(_radarWidth - 2) * 0.5f / radarZoom);
-				num2 = position.x - position2.x;
-				num3 = position.z - position2.z;
-				num2 *= radarZoom;
-				num3 *= radarZoom;
-				position3 = new Rect(_radarCenter.x - num2 - 3f, _radarCenter.y + num3 - 3f, 6f, 6f);
-				position3.width *= (float)Screen.height / 640f;
-				position3.height *= (float)Screen.height / 640f;
+				targetPosition -= centerPosition;
+				targetPosition.Normalize();
+				targetPosition = centerPosition + targetPosition * ((float)(_radarWidth - 2) * 0.5f / radarZoom);
+				offsetX = centerPosition.x - targetPosition.x;
+				offsetZ = centerPosition.z - targetPosition.z;
+				offsetX *= radarZoom;
+				offsetZ *= radarZoom;
+				blipRect = new Rect(_radarCenter.x - offsetX - 3f, _radarCenter.y + offsetZ - 3f, 6f, 6f);
+				blipRect.width *= (float)Screen.height / 640f;
+				blipRect.height *= (float)Screen.height / 640f;
 				pivotPoint = new Vector2(_radarCenter.x - 3f, _radarCenter.y);
-				y = Camera.main.transform.eulerAngles.y;
+				cameraYaw = Camera.main.transform.eulerAngles.y;
 			}
 			// The rotation is undone by restoring the saved matrix, so it does not carry over into
 			// later GUI draws.
 			Matrix4x4 matrix = GUI.matrix;
-			GUIUtility.RotateAroundPivot(0f - y, pivotPoint);
-			GUI.DrawTexture(position3, blipTexture);
+			GUIUtility.RotateAroundPivot(0f - cameraYaw, pivotPoint);
+			GUI.DrawTexture(blipRect, blipTexture);
 			GUI.matrix = matrix;
 		}
 	}
@@ -258,7 +249,7 @@ public class MiniMap : MonoBehaviour
 		Color color = new Color(0f, 0f, 0f);
 		// This is the ring spacing. For example, width 256 gives 32, so the circle radii are 128,
 		// 96, 64 and 32.
-		int num = _radarWidth / 2 / 4;
+		int ringSpacing = _radarWidth / 2 / 4;
 		// Both loops use the width because the texture is square. This paints the corners black
 		// with full alpha.
 		for (int i = 0; i < _radarWidth; i++)
@@ -270,10 +261,10 @@ public class MiniMap : MonoBehaviour
 		}
 		// Circles are drawn from largest to smallest so each smaller one overwrites the middle of
 		// the last. Radii 4 and 2 get colour b, and radii 3 and 1 get colour a.
-		for (int num2 = 4; num2 > 0; num2--)
+		for (int ring = 4; ring > 0; ring--)
 		{
-			color = ((num2 % 2 != 0) ? b : a);
-			DrawFilledCircle(tex, _radarWidth / 2, _radarHeight / 2, num2 * num, color);
+			color = ((ring % 2 != 0) ? b : a);
+			DrawFilledCircle(tex, _radarWidth / 2, _radarHeight / 2, ring * ringSpacing, color);
 		}
 		tex.Apply();
 	}
@@ -284,8 +275,8 @@ public class MiniMap : MonoBehaviour
 		// inside the texture (0 to width-1).
 		for (int i = -r; i < r; i++)
 		{
-			int num = (int)Mathf.Sqrt(r * r - i * i);
-			for (int j = -num; j < num; j++)
+			int halfChord = (int)Mathf.Sqrt(r * r - i * i);
+			for (int j = -halfChord; j < halfChord; j++)
 			{
 				tex.SetPixel(i + cx, j + cy, c);
 			}
