@@ -185,10 +185,10 @@ public class HeliPick : MonoBehaviour
 		}
 		// While picking, the joysticks, radar, player physics and police trigger collider are
 		// switched off. FadeOut restores them.
-		Joystick component = GameObject.Find("Joystick").GetComponent<Joystick>();
-		Joystick component2 = GameObject.Find("Joystick2").GetComponent<Joystick>();
-		component.guiTexture.enabled = false;
-		component2.guiTexture.enabled = false;
+		Joystick joy = GameObject.Find("Joystick").GetComponent<Joystick>();
+		Joystick joy2 = GameObject.Find("Joystick2").GetComponent<Joystick>();
+		joy.guiTexture.enabled = false;
+		joy2.guiTexture.enabled = false;
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).bPause = true;
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).radar.gameObject.SetActive(false);
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).gameObject.rigidbody.isKinematic = true;
@@ -216,30 +216,30 @@ public class HeliPick : MonoBehaviour
 
 	public void FadeOut()
 	{
-		Joystick component = GameObject.Find("Joystick").GetComponent<Joystick>();
-		Joystick component2 = GameObject.Find("Joystick2").GetComponent<Joystick>();
+		Joystick joy = GameObject.Find("Joystick").GetComponent<Joystick>();
+		Joystick joy2 = GameObject.Find("Joystick2").GetComponent<Joystick>();
 		// Control scheme 0 hides both joysticks, 1 shows only Joystick, and 2 shows only
 		// Joystick2.
 		if (DataFile.Instance.ControlScheme == 0)
 		{
-			component.enabled = false;
-			component.guiTexture.enabled = false;
-			component2.enabled = false;
-			component2.guiTexture.enabled = false;
+			joy.enabled = false;
+			joy.guiTexture.enabled = false;
+			joy2.enabled = false;
+			joy2.guiTexture.enabled = false;
 		}
 		else if (DataFile.Instance.ControlScheme == 1)
 		{
-			component.enabled = true;
-			component.guiTexture.enabled = true;
-			component2.enabled = false;
-			component2.guiTexture.enabled = false;
+			joy.enabled = true;
+			joy.guiTexture.enabled = true;
+			joy2.enabled = false;
+			joy2.guiTexture.enabled = false;
 		}
 		else if (DataFile.Instance.ControlScheme == 2)
 		{
-			component2.enabled = true;
-			component2.guiTexture.enabled = true;
-			component.enabled = false;
-			component.guiTexture.enabled = false;
+			joy2.enabled = true;
+			joy2.guiTexture.enabled = true;
+			joy.enabled = false;
+			joy.guiTexture.enabled = false;
 		}
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).bPause = false;
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).gameObject.rigidbody.isKinematic = false;
