@@ -202,31 +202,31 @@ public class MainMenu : MonoBehaviour {
 	{
 		// update ads button
 		AdsGuiPlacement[] adsPlacement = GameObject.Find("MenuUI").GetComponentsInChildren<AdsGuiPlacement>();
-		foreach( AdsGuiPlacement loop in adsPlacement )
+		foreach( AdsGuiPlacement placement in adsPlacement )
 		{
 			// Re-running Start lets each ad placement re-evaluate itself after ads are disabled.
-			loop.SendMessage("Start");
+			placement.SendMessage("Start");
 		}
 		
 		// play movement
 		TweenPosition[] tps = GameObject.Find("wjazd z lewej").GetComponents<TweenPosition>();
-		foreach( TweenPosition loop in tps )
+		foreach( TweenPosition tp in tps )
 		{
 			// Only the first tween in group 1 is played on each side.
-			if( loop.tweenGroup == 1 )
+			if( tp.tweenGroup == 1 )
 			{
-				loop.Play(true);
+				tp.Play(true);
 				break;
 			}
 		}
 		
 		// play movement
 		tps = GameObject.Find("wjazd z prawej").GetComponents<TweenPosition>();
-		foreach( TweenPosition loop in tps )
+		foreach( TweenPosition tp in tps )
 		{
-			if( loop.tweenGroup == 1 )
+			if( tp.tweenGroup == 1 )
 			{
-				loop.Play(true);
+				tp.Play(true);
 				break;
 			}
 		}
@@ -297,17 +297,17 @@ public class MainMenu : MonoBehaviour {
 			
 			
 			UIButtonSound[] bss = backElement.GetComponents<UIButtonSound>();
-			foreach(UIButtonSound tp in bss)
+			foreach(UIButtonSound bs in bss)
 			{
-				NGUITools.PlaySound(tp.audioClip, tp.volume, tp.pitch);
+				NGUITools.PlaySound(bs.audioClip, bs.volume, bs.pitch);
 			}
 			
 			
 			
 			UIButtonMessage[] bms = backElement.GetComponents<UIButtonMessage>();
-			foreach(UIButtonMessage tp in bms)
+			foreach(UIButtonMessage bm in bms)
 			{
-				tp.SendMessage("Send");
+				bm.SendMessage("Send");
 			}
 		}
 		
