@@ -37,9 +37,9 @@ public class DrugSmuglerrs : BoatController
 
         currentVelocity = 15f;
 
-        AudioSource placeWaterAudioSource = (AudioSource)GetComponent("AudioSource");
-        if (placeWaterAudioSource != null)
-            placeWaterAudioSource.Stop();
+        AudioSource boatAudio = (AudioSource)GetComponent("AudioSource");
+        if (boatAudio != null)
+            boatAudio.Stop();
     }
 
     public void Update()
@@ -106,10 +106,10 @@ public class DrugSmuglerrs : BoatController
         {
             if (!audioInit)
             {
-                AudioSource trampolineAudioSource = (AudioSource)GetComponent("AudioSource");
+                AudioSource boatAudio = (AudioSource)GetComponent("AudioSource");
 
-                if (trampolineAudioSource != null)
-                    trampolineAudioSource.Play();
+                if (boatAudio != null)
+                    boatAudio.Play();
 
                 audioInit = true;
             }
@@ -164,8 +164,8 @@ public class DrugSmuglerrs : BoatController
 
                 boat.boat = this.gameObject;
 
-                AudioSource ggContactAudioSource = (AudioSource)missionObj.GetComponent("AudioSource");
-                ggContactAudioSource.Play();
+                AudioSource coastGuardAudio = (AudioSource)missionObj.GetComponent("AudioSource");
+                coastGuardAudio.Play();
 
                 missionObj.tag = "policeCars";
 
