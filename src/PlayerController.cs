@@ -88,7 +88,7 @@ public class PlayerController : MonoBehaviour {
 		verticalSpeed = 15f;
 		
 		// Tilt play gives no touches, so the screen must not dim.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		// Calibrates against the device pose at the moment Start runs.
 		calibrate();
