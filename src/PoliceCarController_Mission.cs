@@ -187,8 +187,8 @@ public class PoliceCarController_Mission : CarController
 				targetPoint = nextStreetNode.transform.position;
 				if(targetPoint != phys.transform.position)
 				{
-				Quaternion quaternion = Quaternion.LookRotation(targetPoint - phys.transform.position, Vector3.up);
-				phys.rotation = Quaternion.Slerp(base.transform.rotation, quaternion, Time.deltaTime * vect.z * multi);
+				Quaternion targetRotation = Quaternion.LookRotation(targetPoint - phys.transform.position, Vector3.up);
+				phys.rotation = Quaternion.Slerp(base.transform.rotation, targetRotation, Time.deltaTime * vect.z * multi);
 				}
 			} 
 			else 
@@ -211,8 +211,8 @@ public class PoliceCarController_Mission : CarController
 					tryToAvoid = false;
 				}
 
-				Quaternion quaternion = Quaternion.LookRotation(targetNodePos - phys.transform.position, Vector3.up);
-				phys.rotation = Quaternion.Slerp(base.transform.rotation, quaternion, Time.deltaTime * vect.z * multi);
+				Quaternion targetRotation = Quaternion.LookRotation(targetNodePos - phys.transform.position, Vector3.up);
+				phys.rotation = Quaternion.Slerp(base.transform.rotation, targetRotation, Time.deltaTime * vect.z * multi);
 			}
 			accelerate();
 			
