@@ -87,29 +87,29 @@ public class MenuInGame : MonoBehaviour {
 
 		// Only active cars are frozen; inactive ones are untouched here and also skipped on
 		// resume, so a car activated while paused is never frozen or resumed.
-		Object[] gos = GameObject.FindGameObjectsWithTag("policeCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
+		GameObject[] gos = GameObject.FindGameObjectsWithTag("policeCars");
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
 				// Objects tagged policeCars without a PoliceCarController are skipped; thieves and
 				// civil cars are assumed to always carry their controller and AudioSource.
-				if ((PoliceCarController)(((GameObject)go).GetComponent("PoliceCarController")) != null) {
-					((PoliceCarController)((GameObject)go).GetComponent("PoliceCarController")).phys.isKinematic = true;
-					((AudioSource)((GameObject)go).GetComponent("AudioSource")).Stop();
+				if ((PoliceCarController)(go.GetComponent("PoliceCarController")) != null) {
+					((PoliceCarController)go.GetComponent("PoliceCarController")).phys.isKinematic = true;
+					((AudioSource)go.GetComponent("AudioSource")).Stop();
 				}
 			}
 		}
 		gos = GameObject.FindGameObjectsWithTag("thievesCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
-				((EnemiesController)((GameObject)go).GetComponent("EnemiesController")).phys.isKinematic = true;
-				((AudioSource)((GameObject)go).GetComponent("AudioSource")).Stop();
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
+				((EnemiesController)go.GetComponent("EnemiesController")).phys.isKinematic = true;
+				((AudioSource)go.GetComponent("AudioSource")).Stop();
 			}
 		}
 		gos = GameObject.FindGameObjectsWithTag("civilCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
-				((CarController)((GameObject)go).GetComponent("CarController")).phys.isKinematic = true;
-				((AudioSource)((GameObject)go).GetComponent("AudioSource")).Stop();
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
+				((CarController)go.GetComponent("CarController")).phys.isKinematic = true;
+				((AudioSource)go.GetComponent("AudioSource")).Stop();
 			}
 		}
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).gameObject.rigidbody.isKinematic = true;
@@ -137,27 +137,27 @@ public class MenuInGame : MonoBehaviour {
 		((AudioSource)GameObject.Find("CounterSound").GetComponent("AudioSource")).PlayOneShot((AudioClip)Resources.Load("HelicopterGame_przewijanie_komiksu_01"));
 
 		
-		Object[] gos = GameObject.FindGameObjectsWithTag("policeCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
-				if ((PoliceCarController)(((GameObject)go).GetComponent("PoliceCarController")) != null) {
-					((PoliceCarController)((GameObject)go).GetComponent("PoliceCarController")).phys.isKinematic = false;
-					((AudioSource)((GameObject)go).GetComponent("AudioSource")).Play();
+		GameObject[] gos = GameObject.FindGameObjectsWithTag("policeCars");
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
+				if ((PoliceCarController)(go.GetComponent("PoliceCarController")) != null) {
+					((PoliceCarController)go.GetComponent("PoliceCarController")).phys.isKinematic = false;
+					((AudioSource)go.GetComponent("AudioSource")).Play();
 				}
 			}
 		}
 		gos = GameObject.FindGameObjectsWithTag("thievesCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
-				((EnemiesController)((GameObject)go).GetComponent("EnemiesController")).phys.isKinematic = false;
-				((AudioSource)((GameObject)go).GetComponent("AudioSource")).Play();
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
+				((EnemiesController)go.GetComponent("EnemiesController")).phys.isKinematic = false;
+				((AudioSource)go.GetComponent("AudioSource")).Play();
 			}
 		}
 		gos = GameObject.FindGameObjectsWithTag("civilCars");
-		foreach (Object go in gos) {
-			if (((GameObject)go).activeSelf) {
-				((CarController)((GameObject)go).GetComponent("CarController")).phys.isKinematic = false;
-				((AudioSource)((GameObject)go).GetComponent("AudioSource")).Play();
+		foreach (GameObject go in gos) {
+			if (go.activeSelf) {
+				((CarController)go.GetComponent("CarController")).phys.isKinematic = false;
+				((AudioSource)go.GetComponent("AudioSource")).Play();
 			}
 		}
 		((PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController")).gameObject.rigidbody.isKinematic = false;
