@@ -19,8 +19,8 @@ public class Bonus : MonoBehaviour {
 	private float heliVelocity;
 	private float heliRevVelocity;
 	
-	private float heliVelocity_;
-	private float heliRevVelocity_;
+	private float heliVelocityCut;
+	private float heliRevVelocityCut;
 	
 	private float thiefVelocity;
 	private float thiefMin;
@@ -104,8 +104,8 @@ public class Bonus : MonoBehaviour {
 			case 2:
 				// A 20% cut: maxVelocity 40 gives a delta of 8, lowering speed to 32 until timer2
 				// expires.
-				heliVelocity_ = pc.maxVelocity * 0.2f;
-				heliRevVelocity_ = pc.maxReverseVelocity * 0.2f;
+				heliVelocityCut = pc.maxVelocity * 0.2f;
+				heliRevVelocityCut = pc.maxReverseVelocity * 0.2f;
 				bn.lm.SetGoal(attribute, 10f,this);
 			break;
 			
@@ -203,10 +203,10 @@ public class Bonus : MonoBehaviour {
 			timer2 -= Time.deltaTime;
 			if (timer2 <= 0)
 			{
-				pc.maxReverseVelocity +=  (int) heliRevVelocity_;
-				pc.maxVelocity += (int) heliVelocity_;
-				heliRevVelocity_ = 0;
-				heliVelocity_ = 0;
+				pc.maxReverseVelocity +=  (int) heliRevVelocityCut;
+				pc.maxVelocity += (int) heliVelocityCut;
+				heliRevVelocityCut = 0;
+				heliVelocityCut = 0;
 			}
 		}
 		
@@ -289,10 +289,10 @@ public class Bonus : MonoBehaviour {
 			timer2 = 0;
 			if (timer2 <= 0)
 			{
-				pc.maxReverseVelocity +=  (int) heliRevVelocity_;
-				pc.maxVelocity += (int) heliVelocity_;
-				heliRevVelocity_ = 0;
-				heliVelocity_ = 0;
+				pc.maxReverseVelocity +=  (int) heliRevVelocityCut;
+				pc.maxVelocity += (int) heliVelocityCut;
+				heliRevVelocityCut = 0;
+				heliVelocityCut = 0;
 			}
 		}
 		
@@ -361,8 +361,8 @@ public class Bonus : MonoBehaviour {
 		
 			case 2:
 				timer2 = 10f;
-				pc.maxReverseVelocity -=  (int) heliRevVelocity_;
-				pc.maxVelocity -= (int) heliVelocity_;
+				pc.maxReverseVelocity -=  (int) heliRevVelocityCut;
+				pc.maxVelocity -= (int) heliVelocityCut;
 			break;
 			
 			case 8:
