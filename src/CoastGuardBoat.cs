@@ -11,10 +11,10 @@ public class CoastGuardBoat : MonoBehaviour
 	{
 		this.multi = SiSProperties.Instance.coastGuardBoatTurnMultiplier;
 		this.pt = PoliceTrigger.Instance;
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Boat_partices"));
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = new Vector3(0f, -0.01011093f, -0.04967643f);
-		this.ps = (ParticleSystem)gameObject.GetComponentInChildren(typeof(ParticleSystem));
+		GameObject particleEffect = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Boat_partices"));
+		particleEffect.transform.parent = base.transform;
+		particleEffect.transform.localPosition = new Vector3(0f, -0.01011093f, -0.04967643f);
+		this.ps = (ParticleSystem)particleEffect.GetComponentInChildren(typeof(ParticleSystem));
 		this.ps.enableEmission = false;
 		AudioSource audioSource = (AudioSource)base.GetComponent("AudioSource");
 		audioSource.Play();
@@ -102,15 +102,15 @@ public class CoastGuardBoat : MonoBehaviour
 			this.boat = null;
 			return;
 		}
-		Quaternion a = Quaternion.LookRotation(this.boat.transform.position - base.transform.position, Vector3.up);
+		Quaternion newRotation = Quaternion.LookRotation(this.boat.transform.position - base.transform.position, Vector3.up);
 		// Turn rate scales with speed, so a speed of zero also stops turning.
-		base.rigidbody.rotation = Quaternion.Slerp(base.transform.rotation, a, Time.deltaTime * this.speed * this.multi);
-		Vector3 zero = base.transform.forward * Time.deltaTime * this.speed;
-		if (zero.magnitude == 0f && this.ps.enableEmission)
+		base.rigidbody.rotation = Quaternion.Slerp(base.transform.rotation, newRotation, Time.deltaTime * this.speed * this.multi);
+		Vector3 step = base.transform.forward * Time.deltaTime * this.speed;
+		if (step.magnitude == 0f && this.ps.enableEmission)
 		{
 			this.ps.enableEmission = false;
 		}
-		else if (zero.magnitude > 0f && !this.ps.enableEmission)
+		else if (step.magnitude > 0f && !this.ps.enableEmission)
 		{
 			this.ps.enableEmission = true;
 		}
