@@ -28,8 +28,8 @@ public class MissionCompleteGUI: MonoBehaviour
 	public string msgEnd;
 	PoliceTrigger pt;
 
-	float vol2;
-	float vol3;
+	float musicVolume;
+	float rotorVolume;
 	
 	// Use this for initialization
 	void Start ()
@@ -39,12 +39,12 @@ public class MissionCompleteGUI: MonoBehaviour
 
 	/// <summary>
 	/// Divides the music and rotor volumes by 3 while the summary plays. For example, 0.9 becomes
-	/// 0.3. The originals are kept in vol2 and vol3.
+	/// 0.3. The originals are kept in musicVolume and rotorVolume.
 	/// </summary>
 	public void FadeIn(MissionSummaryStruct _mss) 
 	{
-		vol2 = ((AudioSource)GameObject.Find("Main Camera").GetComponent("AudioSource")).volume;
-		vol3 = ((AudioSource)GameObject.Find("HelicopterSound").GetComponent("AudioSource")).volume;
+		musicVolume = ((AudioSource)GameObject.Find("Main Camera").GetComponent("AudioSource")).volume;
+		rotorVolume = ((AudioSource)GameObject.Find("HelicopterSound").GetComponent("AudioSource")).volume;
 		((AudioSource)GameObject.Find("Main Camera").GetComponent("AudioSource")).volume /= 3;
 		((AudioSource)GameObject.Find("HelicopterSound").GetComponent("AudioSource")).volume /= 3;
 		
@@ -111,9 +111,9 @@ public class MissionCompleteGUI: MonoBehaviour
 	{
 		((HeliCamera)GameObject.Find("Main Camera").GetComponent("HeliCamera")).slowMoAnimEnd();
 		((AudioSource)GameObject.Find("CounterSound2").GetComponent("AudioSource")).PlayOneShot((AudioClip)Resources.Load("HelicopterGame_przewijanie_komiksu_01"));
-		GameObject tempGoObj = GameObject.Find("HeliControl");
+		GameObject heliControl = GameObject.Find("HeliControl");
 		
-		var posn = tempGoObj.transform.position;
+		var posn = heliControl.transform.position;
 		// The spawn point is the x/z origin on every map except LA_01. Height is kept.
 		posn.x = 0.00f;
 		posn.z = 0.00f;
@@ -124,7 +124,7 @@ public class MissionCompleteGUI: MonoBehaviour
 			posn.z = 183.00f;
 		}
 		
-		tempGoObj.transform.position = posn;
+		heliControl.transform.position = posn;
 		
 		FadeOut();
 		// The police trigger collider has to be re-enabled before the thief is exited through it.
@@ -148,9 +148,9 @@ public class MissionCompleteGUI: MonoBehaviour
 		((HeliCamera)GameObject.Find("Main Camera").GetComponent("HeliCamera")).slowMoAnimEnd();
 		((AudioSource)GameObject.Find("CounterSound2").GetComponent("AudioSource")).PlayOneShot((AudioClip)Resources.Load("HelicopterGame_przewijanie_komiksu_01"));
 		
-		GameObject tempGoObj = GameObject.Find("HeliControl");
+		GameObject heliControl = GameObject.Find("HeliControl");
 		
-		var posn = tempGoObj.transform.position;
+		var posn = heliControl.transform.position;
 		posn.x = 0.00f;
 		posn.z = 0.00f;
 		
@@ -160,7 +160,7 @@ public class MissionCompleteGUI: MonoBehaviour
 			posn.z = 183.00f;
 		}
 		
-		tempGoObj.transform.position = posn;
+		heliControl.transform.position = posn;
 		
 		FadeOut();
 		pt.collider.enabled = true;
