@@ -41,14 +41,14 @@ public class ComicController : MonoBehaviour
 		{
 			for(int i = 0; i < comic.transform.childCount; i++)
 			{
-				TweenPosition loop = comic.transform.GetChild(i).gameObject.AddComponent<TweenPosition>();
-                loop.enabled = false;
-				loop.duration = 0.5f;
-				loop.method = UITweener.Method.EaseOut;
+				TweenPosition pageTween = comic.transform.GetChild(i).gameObject.AddComponent<TweenPosition>();
+                pageTween.enabled = false;
+				pageTween.duration = 0.5f;
+				pageTween.method = UITweener.Method.EaseOut;
 				// Pages start 900 units to the right and slide to the position set by each tween's
 				// to value.
-				loop.from = new Vector3(900,0,0);
-				comicElements.Add(loop);
+				pageTween.from = new Vector3(900,0,0);
+				comicElements.Add(pageTween);
 			}
 		}
 	}
@@ -96,16 +96,16 @@ public class ComicController : MonoBehaviour
 					// The background child stays visible and gets no fade.
 					if(comicElements[backgroundIdx].transform.GetChild(i).name == "background1")
 						continue;
-					TweenAlpha loop = comicElements[backgroundIdx].transform.GetChild(i).gameObject.AddComponent<TweenAlpha>();
-                    loop.enabled = false;
-					loop.duration = 0.5f;
-					loop.method = UITweener.Method.EaseOut;
-					loop.from = 0;
-					elements.Add(loop);
+					TweenAlpha panelTween = comicElements[backgroundIdx].transform.GetChild(i).gameObject.AddComponent<TweenAlpha>();
+                    panelTween.enabled = false;
+					panelTween.duration = 0.5f;
+					panelTween.method = UITweener.Method.EaseOut;
+					panelTween.from = 0;
+					elements.Add(panelTween);
 				}
 				// Panels appear in name order, not hierarchy order.
-				elements.Sort(delegate(TweenAlpha  go1,TweenAlpha go2)
-				            { return go1.name.CompareTo(go2.name); });
+				elements.Sort(delegate(TweenAlpha  a,TweenAlpha b)
+				            { return a.name.CompareTo(b.name); });
 				comicElements[backgroundIdx].gameObject.SetActive(true);
 				comicElements[backgroundIdx].Play(true);
 			}
