@@ -128,12 +128,12 @@ public class GetContainer : MonoBehaviour
 	{
 		PlayerController tempPc = (PlayerController)GameObject.Find("HeliControl").GetComponent("PlayerController");
 		
-		Vector3 temp = tempPc.transform.position;
+		Vector3 spawnPos = tempPc.transform.position;
 		// The container is spawned 6.5 units above the pickup's height, under the player's x/z.
 		// For example, a pickup at y=10 spawns it at y=16.5.
-		temp.y = transform.position.y + 6.5f;
+		spawnPos.y = transform.position.y + 6.5f;
 		// Registered in missionObjects so the mission can track it.
-		pt.missionObjects.Add(Instantiate(Resources.Load("MissionPrefabs/Containers/ContainerPhys"), temp, transform.rotation));
+		pt.missionObjects.Add(Instantiate(Resources.Load("MissionPrefabs/Containers/ContainerPhys"), spawnPos, transform.rotation));
 
 		bCompleted = true;
 		tempPc.cutInput = false;
