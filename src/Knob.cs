@@ -8,7 +8,7 @@ public class Knob : MonoBehaviour {
 	
 	UIKnob knob;
 	
-	float summary = 0f;
+	float progress = 0f;
 	
 	float lastVal = 0f;
 	
@@ -62,7 +62,7 @@ public class Knob : MonoBehaviour {
 			// The second test counts wrapping past the top, e.g. last 0.95 to now 0.02 gives 0.07
 			// < 0.1.
 			if (knob.value > lastVal || knob.value + (1-lastVal) < 0.1f) {
-				summary += Time.deltaTime*speed;
+				progress += Time.deltaTime*speed;
 				if (!this.audio.isPlaying) {
 					this.audio.Play();
 				}
@@ -72,19 +72,19 @@ public class Knob : MonoBehaviour {
 				}
 			}
 			lastVal = knob.value;
-			Debug.Log (summary);
-			if (summary>0) {
+			Debug.Log (progress);
+			if (progress>0) {
 				Rect rct = this.guiTexture.pixelInset;
 				// Dividing by originalWidth and multiplying back leaves the width equal to
-				// summary.
-				rct.width = summary/originalWidth*originalWidth;
+				// progress.
+				rct.width = progress/originalWidth*originalWidth;
 				this.guiTexture.pixelInset = rct;
 				// Once the bar is full, the knob, counter and bar reset before the message goes
 				// out, so the fill can start over.
-				if (originalWidth - summary < 0.1f) {
+				if (originalWidth - progress < 0.1f) {
 					knob.highlighted = false;
 					knob.value = 0f;
-					summary = 0f;
+					progress = 0f;
 					// The bar is left at 0.3 px rather than 0 after a reset.
 					rct.width = 0.3f;
 					this.guiTexture.pixelInset = rct;
@@ -97,7 +97,7 @@ public class Knob : MonoBehaviour {
 		else {
 			// Mirror of the branch above for counter-clockwise turning: last 0.02 to now 0.95 wraps.
 			if (knob.value < lastVal || lastVal + (1-knob.value) < 0.1f) {
-				summary += Time.deltaTime*speed;
+				progress += Time.deltaTime*speed;
 				if (!this.audio.isPlaying) {
 					this.audio.Play();
 				}
@@ -107,14 +107,14 @@ public class Knob : MonoBehaviour {
 				}
 			}
 			lastVal = knob.value;
-			if (summary>0) {
+			if (progress>0) {
 				Rect rct = this.guiTexture.pixelInset;
-				rct.width = summary/originalWidth*originalWidth;
+				rct.width = progress/originalWidth*originalWidth;
 				this.guiTexture.pixelInset = rct;
-				if (originalWidth - summary < 0.1f) {
+				if (originalWidth - progress < 0.1f) {
 					knob.highlighted = false;
 					knob.value = 0f;
-					summary = 0f;
+					progress = 0f;
 					rct.width = 0.3f;
 					this.guiTexture.pixelInset = rct;
 					if (receiver != null) {
