@@ -46,12 +46,12 @@ public class CrashPoints : MonoBehaviour
 
     void Update()
     {
-        Vector3 pointPosM = new Vector3();
+        Vector3 screenPos = new Vector3();
         if (pickable)
         {
             // Keeps the 200×200 tap area centred on the gem's screen position.
-            pointPosM = Camera.main.WorldToScreenPoint(transform.position);
-            PickUpPointsArea.pixelInset = new Rect(pointPosM.x - 100, pointPosM.y - 100, 200, 200);
+            screenPos = Camera.main.WorldToScreenPoint(transform.position);
+            PickUpPointsArea.pixelInset = new Rect(screenPos.x - 100, screenPos.y - 100, 200, 200);
         }
         else if (pickedUp)
         {
@@ -99,7 +99,7 @@ public class CrashPoints : MonoBehaviour
     {
         collider.enabled = true;
 
-        Vector3 pointPosM = new Vector3();
+        Vector3 screenPos = new Vector3();
         particleSystem.enableEmission = false;       
 		
 			
@@ -126,8 +126,8 @@ public class CrashPoints : MonoBehaviour
         particleSystem.enableEmission = true;
         crashPointsAnim.Play();
 
-        pointPosM = Camera.main.WorldToScreenPoint(transform.position);
-        PickUpPointsArea.pixelInset = new Rect(pointPosM.x - 100, pointPosM.y - 100, 200, 200);
+        screenPos = Camera.main.WorldToScreenPoint(transform.position);
+        PickUpPointsArea.pixelInset = new Rect(screenPos.x - 100, screenPos.y - 100, 200, 200);
         PickUpPointsArea.enabled = true;
         // The button calls pointsPickedUp on this object by message name.
         PickUpPointsButton.reciver = this.gameObject;
