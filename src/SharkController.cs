@@ -31,10 +31,10 @@ public class SharkController : DrugSmuglerrs
 		// the end of Start.
 		ps.enableEmission = false;
 		
-		GameObject particleEffect2 = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Boat_trail"));						
-		particleEffect2.transform.parent = transform;
+		GameObject trailEffect = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Additionals/Effects/Boat_trail"));						
+		trailEffect.transform.parent = transform;
 		
-		particleEffect2.transform.localPosition = new Vector3(-0.1159655f, -0.000000e+00f, -4.214026f);
+		trailEffect.transform.localPosition = new Vector3(-0.1159655f, -0.000000e+00f, -4.214026f);
 		
 		currentVelocity = 10.0f;
         // Engine sound stays silent until the first police trigger, where audioInit starts it

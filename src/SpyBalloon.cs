@@ -142,9 +142,9 @@ public class SpyBalloon : MonoBehaviour
                 // Clearing the tag takes the balloon out of any lookup by its old tag.
                 tag = string.Empty;
 
-                System.Collections.Generic.List<GameObject> go = new System.Collections.Generic.List<GameObject>(GameObject.FindGameObjectsWithTag("ptr"));
+                System.Collections.Generic.List<GameObject> ptrs = new System.Collections.Generic.List<GameObject>(GameObject.FindGameObjectsWithTag("ptr"));
 
-                foreach (GameObject g in go)
+                foreach (GameObject g in ptrs)
                 {
 
                     // Hides only the "ptr" objects parented directly to this balloon; it assumes
