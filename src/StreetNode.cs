@@ -114,7 +114,7 @@ public class StreetNode : MonoBehaviour, IPathNode
 		
 		GameObject[] roads = GameObject.FindGameObjectsWithTag("StreetNode");
 		
-		int x = 0;
+		int proximityLinks = 0;
 		foreach (GameObject obj in roads) 
 		{
 			
@@ -129,7 +129,7 @@ public class StreetNode : MonoBehaviour, IPathNode
 	
 						connections.Add((StreetNode)obj.GetComponent("StreetNode"));
 						((StreetNode)obj.GetComponent("StreetNode")).connections.Add(this);
-						x++;
+						proximityLinks++;
 					}
 				}
 			}
