@@ -79,7 +79,7 @@ public class CrossTrigger : MonoBehaviour
 			c.currentVelocity = UnityEngine.Random.Range(c.minVelocity, c.maxVelocity);
 			// The acceleration set here is the base for cars released from the queue, which
 			// receive 3 less with a floor of 3. For example, 5 becomes 3 and 2 becomes 3.
-			c.acceleration = UnityEngine.Random.Range(c.minAcceleration, c.maxAcceleration);;
+			c.acceleration = UnityEngine.Random.Range(c.minAcceleration, c.maxAcceleration);
 			c.bOnCrossRoad = false;
 			letCarsGo(c);
 			
