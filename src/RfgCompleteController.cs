@@ -58,15 +58,15 @@ public class RfgCompleteController : MonoBehaviour
 	/// </summary>
 	private string FloatToTimeStr(float time)
 	{
-		int num = (int)time / 60;
-		int num2 = (int)time % 60;
-		int num3 = num / 10;
-		int num4 = num % 10;
-		int num5 = num2 / 10;
-		int num6 = num2 % 10;
-		int num7 = (int)(time * 100f) % 100;
-		int num8 = num7 / 10;
-		int num9 = num7 % 10;
-		return string.Concat(num3.ToString(), num4.ToString(), ":", num5.ToString(), num6.ToString(), ":", num8.ToString(), num9.ToString());
+		int minutes = (int)time / 60;
+		int seconds = (int)time % 60;
+		int minuteTens = minutes / 10;
+		int minuteOnes = minutes % 10;
+		int secondTens = seconds / 10;
+		int secondOnes = seconds % 10;
+		int hundredths = (int)(time * 100f) % 100;
+		int hundredthTens = hundredths / 10;
+		int hundredthOnes = hundredths % 10;
+		return string.Concat(minuteTens.ToString(), minuteOnes.ToString(), ":", secondTens.ToString(), secondOnes.ToString(), ":", hundredthTens.ToString(), hundredthOnes.ToString());
 	}
 }
