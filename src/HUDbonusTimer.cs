@@ -23,18 +23,18 @@ public class HUDbonusTimer : MonoBehaviour {
 			GameObject.Find("HUD").GetComponent<HUDController>().Rfg.SetActive(true);
 			GameObject.Find("Helicopter").GetComponent<MiniMap>().enabled = false;
 			int rfgID = SetOfOptions.Instance.gemsPathIdx;
-			float time = DataFile.Instance.LoadFloatValue("bonus_mode_0" + rfgID);
+			float recordTime = DataFile.Instance.LoadFloatValue("bonus_mode_0" + rfgID);
 			int reward = 0;
-			int reward2 = ApplyReward(rfgID, PoliceTrigger.Instance.worldTime, ref reward);
+			int stars = ApplyReward(rfgID, PoliceTrigger.Instance.worldTime, ref reward);
 			// A stored time of 0 means no record yet, so any time replaces it.
-			if(PoliceTrigger.Instance.worldTime < time || time == 0.0f)
+			if(PoliceTrigger.Instance.worldTime < recordTime || recordTime == 0.0f)
 			{
 				DataFile.Instance.SaveFloatValue("bonus_mode_0" + rfgID, PoliceTrigger.Instance.worldTime);
 			}
 			GameObject.Find("HUD").GetComponent<HUDController>().Rfg.GetComponent<RfgCompleteController>().Show(reward, 
-			                                                                                                    reward2,
+			                                                                                                    stars,
 			                                                                                                    PoliceTrigger.Instance.worldTime,
-			                                                                                                    time);
+			                                                                                                    recordTime);
 		}
 	}
 	/// <summary>
