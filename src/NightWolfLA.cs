@@ -11,9 +11,9 @@ public class NightWolfLA : MonoBehaviour
 	void OnCollisionEnter(Collision collision)
 	{
 
-		Rocket temp = (Rocket)collision.gameObject.GetComponent("Rocket");
+		Rocket rocket = (Rocket)collision.gameObject.GetComponent("Rocket");
 		
-		if(temp != null)
+		if(rocket != null)
 		{
 			if(firstSound)
 			{
@@ -37,11 +37,11 @@ public class NightWolfLA : MonoBehaviour
 
 			// The target is found by its instantiated name. If it is not found, no completion is
 			// sent.
-			GameObject tempGO = GameObject.Find("NightWolfLA(Clone)");
+			GameObject nightWolf = GameObject.Find("NightWolfLA(Clone)");
 
-			if(tempGO != null)
+			if(nightWolf != null)
 			{
-				tempGO.SendMessage("CompleteMission");
+				nightWolf.SendMessage("CompleteMission");
 			}
 		}
 		

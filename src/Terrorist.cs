@@ -57,28 +57,28 @@ public class Terrorist : MonoBehaviour
 
         // A temporary object gives the spawn point 1 unit forward and 1 unit up from the shooter;
         // it is destroyed once the rocket is placed.
-        GameObject rocket = new GameObject();
-        rocket.transform.position = this.transform.position;
-        rocket.transform.Translate(transform.forward * 1.0f);
-        rocket.transform.Translate(transform.up * 1.0f);
+        GameObject spawnPoint = new GameObject();
+        spawnPoint.transform.position = this.transform.position;
+        spawnPoint.transform.Translate(transform.forward * 1.0f);
+        spawnPoint.transform.Translate(transform.up * 1.0f);
 
-        rocket.transform.LookAt(target);
+        spawnPoint.transform.LookAt(target);
 
         // In New York the car rocket is used only for missions 4 and 10; Los Angeles has its own
         // rocket.
         if (Application.loadedLevelName == "NY_01" && (PoliceTrigger.Instance.missionType == 4 || PoliceTrigger.Instance.missionType == 10))
         {
-            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObjCar"), rocket.transform.position, rocket.transform.rotation);
+            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObjCar"), spawnPoint.transform.position, spawnPoint.transform.rotation);
         }
         else if (Application.loadedLevelName == "LA_01")
         {
-            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObjLAM5"), rocket.transform.position, rocket.transform.rotation);
+            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObjLAM5"), spawnPoint.transform.position, spawnPoint.transform.rotation);
         }
         else
         {
-            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObj"), rocket.transform.position, rocket.transform.rotation);
+            Instantiate(Resources.Load("MissionPrefabs/Tony/RocketObj"), spawnPoint.transform.position, spawnPoint.transform.rotation);
         }
 
-        Destroy(rocket);
+        Destroy(spawnPoint);
     }
 }
