@@ -37,10 +37,9 @@ public class CarControllerDonuts : CarController
 		{
 			this.bReachedNode = true;
 		}
-		Vector3 a = this.nextStreetNode.transform.position;
-		Quaternion b = Quaternion.LookRotation(a - base.transform.position, Vector3.up);
+		Quaternion rot = Quaternion.LookRotation(this.nextStreetNode.transform.position - base.transform.position, Vector3.up);
 		// Turn rate scales with forward speed, so a stopped car does not rotate.
-		this.phys.rotation = Quaternion.Lerp(base.transform.rotation, b, Time.deltaTime * this.vect.z * SiSProperties.Instance.donutCarTurnMultiplier);
+		this.phys.rotation = Quaternion.Lerp(base.transform.rotation, rot, Time.deltaTime * this.vect.z * SiSProperties.Instance.donutCarTurnMultiplier);
 		this.accelerate();
 		this.phys.velocity = this.phys.rotation * this.vect;
 	}

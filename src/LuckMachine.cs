@@ -62,9 +62,9 @@ public class LuckMachine : MonoBehaviour {
 			
 			if (state == 0)
 			{
-				float val = Time.deltaTime*500f;
-				summaryAngle += val;
-				luckMachine.transform.Rotate(new Vector3(1, 0, 0), val);
+				float step = Time.deltaTime*500f;
+				summaryAngle += step;
+				luckMachine.transform.Rotate(new Vector3(1, 0, 0), step);
 				
 				// The fast phase runs past one full turn plus 40 degrees per goal step above 2,
 				// e.g. goal 5 stops after 480 degrees and goal 0 after 280.
@@ -80,9 +80,9 @@ public class LuckMachine : MonoBehaviour {
 			{
 				// The slow phase turns at 90 degrees per second until just over 80 more degrees,
 				// then awards the power-up.
-				float val = 90f*Time.deltaTime;
-				luckMachine.transform.Rotate(new Vector3(1, 0, 0), val);
-				summaryAngle += val;
+				float step = 90f*Time.deltaTime;
+				luckMachine.transform.Rotate(new Vector3(1, 0, 0), step);
+				summaryAngle += step;
 					
 				
 

@@ -38,10 +38,10 @@ public class MainMenuLoad : MonoBehaviour {
 
 			Resources.UnloadAsset(indicator);
 			Resources.UnloadAsset(bg);
-			Object go = Instantiate(Resources.Load(menuPath));
-			go.name = "MenuUI";
-		   	GameObject a = (GameObject)Instantiate(Resources.Load("Main Camera"));
-		       	a.name  = "Main Camera";
+			Object menu = Instantiate(Resources.Load(menuPath));
+			menu.name = "MenuUI";
+		   	GameObject mainCamera = (GameObject)Instantiate(Resources.Load("Main Camera"));
+		       	mainCamera.name  = "Main Camera";
 			init = true;
 			// Runs after the references are dropped, so the unloaded textures can be freed.
 			Resources.UnloadUnusedAssets();
