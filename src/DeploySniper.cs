@@ -88,7 +88,7 @@ public class DeploySniper : MonoBehaviour {
             knob.SetActive(false);
         }
         // Spawns at sniperPos, which was captured in Start.
-        pt.AddMissionObjectWithTag((UnityEngine.Object)Instantiate(Resources.Load("MissionPrefabs/UnitPrefabs/Sniper"), sniperPos.position, sniperPos.rotation), "");
+        pt.AddMissionObjectWithTag(Instantiate(Resources.Load("MissionPrefabs/UnitPrefabs/Sniper"), sniperPos.position, sniperPos.rotation), "");
         pt.missionComplete(missionType, 1);
         tag = "";
         // Turning off the collider stops later trigger events, so exit will not show the pointers

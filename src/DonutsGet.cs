@@ -48,7 +48,7 @@ public class DonutsGet : MonoBehaviour {
 
         // The position prefab is used only for its transform, then destroyed.
         GameObject posgo = (GameObject)Instantiate(Resources.Load("MissionPrefabs/Donuts/DonutsGoalPos"));
-        PoliceTrigger.Instance.missionObjects.Add((UnityEngine.Object)Instantiate(Resources.Load("MissionPrefabs/Donuts/DonutsGoal"), posgo.transform.position, posgo.transform.rotation));
+        PoliceTrigger.Instance.missionObjects.Add(Instantiate(Resources.Load("MissionPrefabs/Donuts/DonutsGoal"), posgo.transform.position, posgo.transform.rotation));
         Destroy(posgo);
 
         StreetSystem street = (StreetSystem)GameObject.Find("GeneralStreetNet").GetComponent("StreetSystem");

@@ -19,8 +19,8 @@ public class ExplosionMovie : MonoBehaviour {
         if (other.gameObject.GetComponent<PlayerController>() != null) {
             foreach (Component c in particlePos) {
                 Transform t = (Transform)c;
-                pt.missionObjects.Add((UnityEngine.Object)Instantiate(Resources.Load("MissionPrefabs/MissionRace/FireMovie"), t.transform.position, t.transform.rotation));
-                pt.missionObjects.Add((UnityEngine.Object)Instantiate(Resources.Load("MissionPrefabs/MissionRace/SmokeMovie"), t.transform.position, t.transform.rotation));
+                pt.missionObjects.Add(Instantiate(Resources.Load("MissionPrefabs/MissionRace/FireMovie"), t.transform.position, t.transform.rotation));
+                pt.missionObjects.Add(Instantiate(Resources.Load("MissionPrefabs/MissionRace/SmokeMovie"), t.transform.position, t.transform.rotation));
             }
             // Disabled so the effects spawn only once.
             collider.enabled = false;

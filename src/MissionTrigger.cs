@@ -64,7 +64,7 @@ public class MissionTrigger : MonoBehaviour
 			pt.mission = this;
 			pt.bPause = true;
 			pt.DisableSuspects();
-			((PlayerController)GameObject.Find("HeliControl").GetComponent<PlayerController>()).radar.gameObject.SetActive(false);
+			GameObject.Find("HeliControl").GetComponent<PlayerController>().radar.gameObject.SetActive(false);
 			pt.ShowMissionScreen();
 		}
 	}
