@@ -362,10 +362,13 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	public void backToNormalMode() {
+		// Only leaving Tony mode gives the camera back; a later call (a late rocket hit) keeps it.
+		if (bTonyMode) {
+			cam.setCam(cam.prevCamSet);
+		}
 		bTonyMode = false;
 		tony = null;
 		this.heliCtrl.resetProj();
-		cam.setCam(cam.prevCamSet);
 		v = 0f;
 		h = 0f;
 		// Keeps the heli's own height but snaps it onto this object's XZ position and facing.

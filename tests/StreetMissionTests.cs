@@ -203,6 +203,8 @@ public class StreetMissionTests
 		t.Run("wait 0.2");
 		Assert.Null(hc.tony);
 		Assert.Equal(camSet, cam.currentCamSet);
+		Find<PlayerController>().backToNormalMode();
+		Assert.Equal(camSet, cam.currentCamSet);
 		Assert.True(car.currentVelocity == 0f && Pt.collider.enabled && ptr.enabled);
 		Clean(t);
 	}
